@@ -308,7 +308,7 @@ namespace VPSILib
             #region attributes and member variables
             private ushort[] _SSIBLblLst;
             private int _ConnIndex;
-            private QPSdk.VP_STATUS _VpStatus = QPSdk.VP_STATUS.NOT_INITIALIZED;
+            private QPSdk.VP_STATUS _VpStatus = QPSdk.VP_STATUS.STATUS_NO_INIT;
             /// <summary>
             /// 0 means success. Methods preset 4 (no handle), 2 (no open) or 1 (no adapter
             /// enumeration) so an early exit still reports failure.
@@ -436,7 +436,7 @@ namespace VPSILib
             {
                 uint devCnt = 0;
 
-                _VpStatus = QPSdk.VP_STATUS.INVLD_HANDLE;
+                _VpStatus = QPSdk.VP_STATUS.STATUS_INVALID_PARAMETER;
                 if (_AdapterCount > 0)
                 {
                     // The SSIB profile must be registered before the per-adapter device count.
@@ -445,20 +445,20 @@ namespace VPSILib
                     for (_AdapterIndex = 0; _AdapterIndex < _AdapterCount; _AdapterIndex++)
                     {
                         _VpStatus = QPSdk.VPDeviceCount(_AdapterIndex, out devCnt);
-                        if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                        if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                             break;
                     }
                     if (_AdapterIndex > 0)
                         _AdapterIndex--;
 
-                    if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                    if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     {
                         byte[] lblFlags = new byte[devCnt];
                         _SSIBLblLst = new ushort[devCnt];
                         int lblBytes = (int)devCnt * 2;
 
                         _VpStatus = QPSdk.VPGetDeviceLabelList(_AdapterIndex, out lblBytes, _SSIBLblLst, lblFlags);
-                        if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                        if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                             _SSIBDevCnt = devCnt;
 
                         // Writes the node count into the outer myClass instance, using this
@@ -468,13 +468,13 @@ namespace VPSILib
                         // The adapter is opened only when SSIB devices were found; an open failure
                         // turns the result into DEV_NOT_FOUND.
                         if (OpenAdapter())
-                            _VpStatus = QPSdk.VP_STATUS.SUCCESS;
+                            _VpStatus = QPSdk.VP_STATUS.STATUS_SUCCESS;
                         else
-                            _VpStatus = QPSdk.VP_STATUS.DEV_NOT_FOUND;
+                            _VpStatus = QPSdk.VP_STATUS.STATUS_NOT_FOUND;
                     }
                 }
                 // _SSIBDevCnt stays 0 if the label list read failed, so success also needs labels.
-                return (_VpStatus == QPSdk.VP_STATUS.SUCCESS && _SSIBDevCnt > 0);
+                return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS && _SSIBDevCnt > 0);
             }
 
             // Open the 1394 adapter the SSIB is attached to
@@ -522,7 +522,7 @@ namespace VPSILib
             // Open the SSIB and its responder connections
             public bool SSIB_Connect()
             {
-                _VpStatus = QPSdk.VP_STATUS.DEV_NOT_FOUND;
+                _VpStatus = QPSdk.VP_STATUS.STATUS_NOT_FOUND;
                 if (_hDeviceSSIB == 0)
                 {
                     // The main connection always uses the first label found by Find_SSIB, so
@@ -535,7 +535,7 @@ namespace VPSILib
                                                                out _ConnIndex,
                                                                null,
                                                                out _hDeviceSSIB);
-                    if (_VpStatus == QPSdk.VP_STATUS.SUCCESS && _hDeviceSSIB != 0)
+                    if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS && _hDeviceSSIB != 0)
                     {
                         // The responder connection uses the next label up. The return value checks
                         // only the main handle.
@@ -548,13 +548,13 @@ namespace VPSILib
                                                                    out _hDeviceSSIBResp);
                     }
                 }
-                return (_VpStatus == QPSdk.VP_STATUS.SUCCESS && _hDeviceSSIB != 0);
+                return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS && _hDeviceSSIB != 0);
             }
 
             // Close all connections, the responder device and the adapter
             public bool SSIB_Disconnect()
             {
-                _VpStatus = QPSdk.VP_STATUS.SUCCESS;
+                _VpStatus = QPSdk.VP_STATUS.STATUS_SUCCESS;
                 if (_hDeviceSSIB != 0)
                 {
                     // All SDK connections are closed, not only the two SSIB ones.
@@ -569,29 +569,29 @@ namespace VPSILib
                         if (CloseDeviceHandle())
                         {
                             _responderHandle = 0;
-                            _VpStatus = QPSdk.VP_STATUS.SUCCESS;
+                            _VpStatus = QPSdk.VP_STATUS.STATUS_SUCCESS;
                         }
                     }
 
-                    if (_VpStatus == QPSdk.VP_STATUS.SUCCESS && _1394AdapterHandle != 0)
+                    if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS && _1394AdapterHandle != 0)
                     {
                         int adapterHandle = (int)_1394AdapterHandle;
                         _responderHandle = 0;
                         // The handle is cleared only when the close call returns 0.
                         if (C1394CloseAdapter(ref adapterHandle) == 0)
                         {
-                            _VpStatus = QPSdk.VP_STATUS.SUCCESS;
+                            _VpStatus = QPSdk.VP_STATUS.STATUS_SUCCESS;
                             _1394AdapterHandle = 0;
                         }
                     }
                 }
-                return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+                return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
             }
 
             // SSIB responds to a register read
             public bool IsPresent()
             {
-                _VpStatus = QPSdk.VP_STATUS.DEV_NOT_FOUND;
+                _VpStatus = QPSdk.VP_STATUS.STATUS_NOT_FOUND;
                 if (_hDeviceSSIB != 0)
                 {
                     UInt32 result = 0;
@@ -602,7 +602,7 @@ namespace VPSILib
                     // discarded.
                     _VpStatus = QPSdk.VPReadDeviceRegConnection(_hDeviceSSIB, blkInc, offset, out result);
                 }
-                return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+                return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
             }
 
             /// <summary>
@@ -746,7 +746,7 @@ namespace VPSILib
             {
                 UInt32 result = 0;
 
-                _VpStatus = QPSdk.VP_STATUS.DEV_NOT_FOUND;
+                _VpStatus = QPSdk.VP_STATUS.STATUS_NOT_FOUND;
                 nodeID = INVALID_NODEID;
                 // A zero label means SSIB_Connect has not run, so nothing is read.
                 if (_VpLabel != 0)
@@ -759,10 +759,10 @@ namespace VPSILib
                                                              (byte)(bSSIBphy ? 0 : 1),
                                                              (byte)(bSSIBphy ? 0 : 4),
                                                              out result);
-                    if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                    if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                         nodeID = (byte)(result & 0x3F);
                 }
-                return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+                return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
             }
 
             public bool SinglePortUUT()
@@ -882,7 +882,7 @@ namespace VPSILib
 
             public bool Flag_SSIB()
             {
-                _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+                _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
                 if (_hDeviceSSIB != 0)
                 {
                     byte blkInc = 0;
@@ -894,12 +894,12 @@ namespace VPSILib
                     _VpStatus = QPSdk.VPWriteDeviceRegConnection(_hDeviceSSIB, blkInc, offset, cmd, _wrtRspBuffer);
                     Thread.Sleep(3000);
                 }
-                return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+                return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
             }
 
             public bool Connect_SSIB()
             {
-                _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+                _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
                 if (_hDeviceSSIB != 0)
                 {
                     byte blkInc = 0;
@@ -915,12 +915,12 @@ namespace VPSILib
                     _VpStatus = QPSdk.VPWriteDeviceRegConnection(_hDeviceSSIB, blkInc, offset, cmd, _wrtRspBuffer);
                     Thread.Sleep(1000);
                 }
-                return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+                return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
             }
 
             public bool Disconnect_SSIB()
             {
-                _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+                _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
                 if (_hDeviceSSIB != 0)
                 {
                     byte blkInc = 0;
@@ -930,12 +930,12 @@ namespace VPSILib
                     // Each later command is sent only if the one before succeeded, with 1 s
                     // between them.
                     _VpStatus = QPSdk.VPWriteDeviceRegConnection(_hDeviceSSIB, blkInc, offset, cmd, _wrtRspBuffer);
-                    if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                    if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     {
                         Thread.Sleep(1000);
                         cmd = 0x05;
                         _VpStatus = QPSdk.VPWriteDeviceRegConnection(_hDeviceSSIB, blkInc, offset, cmd, _wrtRspBuffer);
-                        if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                        if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                         {
                             Thread.Sleep(1000);
                             cmd = 0x01;
@@ -944,12 +944,12 @@ namespace VPSILib
                         }
                     }
                 }
-                return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+                return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
             }
 
             public bool OFF_TP()
             {
-                _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+                _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
                 if (_hDeviceSSIB != 0)
                 {
                     byte blkInc = 0;
@@ -959,12 +959,12 @@ namespace VPSILib
                     _VpStatus = QPSdk.VPWriteDeviceRegConnection(_hDeviceSSIB, blkInc, offset, cmd, _wrtRspBuffer);
                     Thread.Sleep(1000);
                 }
-                return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+                return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
             }
 
             public bool Set_TpBias()
             {
-                _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+                _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
                 if (_hDeviceSSIB != 0)
                 {
                     byte blkInc = 1;
@@ -974,12 +974,12 @@ namespace VPSILib
                     // Three writes to block 1, offset 0, each sent only after the previous
                     // succeeded, with 1 s between them.
                     _VpStatus = QPSdk.VPWriteDeviceRegConnection(_hDeviceSSIB, blkInc, offset, data32, _wrtRspBuffer);
-                    if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                    if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     {
                         Thread.Sleep(1000);
                         data32 = 0x8109;
                         _VpStatus = QPSdk.VPWriteDeviceRegConnection(_hDeviceSSIB, blkInc, offset, data32, _wrtRspBuffer);
-                        if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                        if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                         {
                             Thread.Sleep(1000);
                             data32 = 0x830C;
@@ -988,7 +988,7 @@ namespace VPSILib
                         }
                     }
                 }
-                return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+                return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
             }
 
             public bool EnableCycleStarts(bool bEnable)
@@ -1207,7 +1207,7 @@ namespace VPSILib
                 int nodeCnt = 0;
                 ulong phyMask = 0;
 
-                if (QPSdk.VPGetPhyNodeIds(_AdapterIndex, out phyMask) == QPSdk.VP_STATUS.SUCCESS)
+                if (QPSdk.VPGetPhyNodeIds(_AdapterIndex, out phyMask) == QPSdk.VP_STATUS.STATUS_SUCCESS)
                 {
                     while (phyMask != 0)
                     {

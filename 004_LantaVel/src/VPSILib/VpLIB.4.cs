@@ -42,7 +42,7 @@ namespace VPSILib
                                                             out result);
                 // The option-card count sits above bit 8. On a failed read, the unshifted result
                 // of 0 is returned.
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     result >>= 8;
 
                 optsPresent = (int)result;
@@ -54,7 +54,7 @@ namespace VPSILib
         public bool SQT_Connect()
         {
             // If pending or active connection, just return valid;                  
-            _VpStatus = QPSdk.VP_STATUS.DEV_NOT_FOUND;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_NOT_FOUND;
             if (_hDeviceConn == 0)
             {
                 _ConnIndex = 0;
@@ -69,7 +69,7 @@ namespace VPSILib
                                                            null,
                                                            out _hDeviceConn);
             }
-            return ((_VpStatus == QPSdk.VP_STATUS.SUCCESS) && (_hDeviceConn != 0));
+            return ((_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS) && (_hDeviceConn != 0));
         }
 
         // PortConnected
@@ -92,7 +92,7 @@ namespace VPSILib
                                                                          (byte)(portNum == 0 ? 0 : 1)),
                                                             offset,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                 {
                     flags = (UInt16)(result & 0xFFFF);
                     bConnected = ((flags & PHY_CONNECTED) != 0);
@@ -105,24 +105,24 @@ namespace VPSILib
         public bool SQT_Disconnect()
         {
             // If active connection                   
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 // Close SQT connection
                 _VpStatus = QPSdk.VPCloseConnection(_hDeviceConn);
 
                 // When successful clear connection handle
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     _hDeviceConn = 0;
             }
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
         }
 
         // Read Register
         public int SQT_RdRegister(int cardNum, int regOffset)
         {
             // Assume invalid register operation
-            _VpStatus = QPSdk.VP_STATUS.INVLD_HANDLE;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_INVALID_PARAMETER;
 
             // default register access error
             int regData = -1;
@@ -139,7 +139,7 @@ namespace VPSILib
                                                             blkInc,
                                                             offset,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     regData = (int)result;
             }
             return regData;
@@ -149,7 +149,7 @@ namespace VPSILib
         public bool SQT_WrtRegister(int cardNum, int regOffset, int regData)
         {
             // Assume invalid register operation
-            _VpStatus = QPSdk.VP_STATUS.INVLD_HANDLE;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_INVALID_PARAMETER;
 
             // if device handle active execute write
             if (_hDeviceConn != 0)
@@ -162,7 +162,7 @@ namespace VPSILib
                                                              offset,
                                                              (uint)regData, _wrtRspBuffer);
             }
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
         }
 
         // SQT_RxOk
@@ -170,7 +170,7 @@ namespace VPSILib
         {
             bool bRxOk = false;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 result = 0;
@@ -183,7 +183,7 @@ namespace VPSILib
                                                                          (byte)(portNum == 0 ? 0 : 1)),
                                                             offset,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                 {
                     flags = (UInt16)(result & 0xFFFF);
                     bRxOk = ((flags & PHY_RXOK) != 0);
@@ -197,7 +197,7 @@ namespace VPSILib
         {
             bool bWritten = false;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 // The command word is 0x3000 | (address & 0xF) << 8 | value. The value is not
@@ -211,7 +211,7 @@ namespace VPSILib
                                                              (byte)CARD_CTRL_REG.WRT_EEMEM_REG,
                                                              data32,
                                                              _wrtRspBuffer);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                 {
                     // read back and verify, retry if it does not match
                     Thread.Sleep(REG_WRT_TO_RD_DLY);
@@ -240,7 +240,7 @@ namespace VPSILib
         {
             int memVal = 0;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 result = 0;
@@ -258,10 +258,10 @@ namespace VPSILib
                                                             BlkRegOffset((byte)cardNum, EEMEM_BLK_INC),
                                                             offset,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     memVal = (int)(upper ? (result >> 8) : (0xFF & result));
             }
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS) ? memVal : -1;
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS) ? memVal : -1;
         }
 
         // SQT_WrtRDAC
@@ -269,7 +269,7 @@ namespace VPSILib
         {
             bool bWritten = false;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 // rdacNum 1 selects RDAC_1; any other value selects RDAC_2. For example, RDAC 2
@@ -283,7 +283,7 @@ namespace VPSILib
                                                              (byte)CARD_CTRL_REG.WRT_POT_REG,
                                                              data32,
                                                              _wrtRspBuffer);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                 {
                     // read back and verify, retry if it does not match
                     Thread.Sleep(REG_WRT_TO_RD_DLY);
@@ -310,7 +310,7 @@ namespace VPSILib
         {
             int rdacVal = -1;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 result = 0;
@@ -319,17 +319,17 @@ namespace VPSILib
                                                             BlkRegOffset((byte)cardNum, RDAC_REG_INC),
                                                             (byte)CARD_CTRL_REG.RD_DAC_REG,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     rdacVal = (int)(rdacNum == 1 ? (result & 0xFF00) >> 8 : result & 0xFF);
             }
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS) ? rdacVal : -1;
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS) ? rdacVal : -1;
         }
 
         public int SQT_RdPHYPortRegister(int cardNum, int portNum, int regNum)
         {
             int portRegVal = -1;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 result = 0;
@@ -373,18 +373,18 @@ namespace VPSILib
                                                             BlkRegOffset((byte)cardNum, blkInc),
                                                             offset,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     portRegVal = (int)(upper ? (result >> 8) : (0xFF & result));
 
             }
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS) ? portRegVal : -1;
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS) ? portRegVal : -1;
         }
 
 
         // PhyWrt
         public bool SQT_WrtPHYPortRegister(int cardNum, int portNum, int regNum, int regVal)
         {
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 data32 = 0;
@@ -407,13 +407,13 @@ namespace VPSILib
                                                              _wrtRspBuffer);
 
             }
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
         }
 
         // ErrCountCEnable
         public bool SQT_EnableErrCounter(int cardNum, bool bEnable)
         {
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 data32 = 0;
@@ -427,7 +427,7 @@ namespace VPSILib
                                                              (byte)CARD_CTRL_REG.EN_CNT_REG, data32,
                                                              _wrtRspBuffer);
             }
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
         }
 
         // ErrCountCRead
@@ -435,7 +435,7 @@ namespace VPSILib
         {
             int errValue = -1;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 result = 0;
@@ -449,7 +449,7 @@ namespace VPSILib
                                                             BlkRegOffset((byte)cardNum, ERR_CNT_INC),
                                                             offset,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     errValue = (int)(0x0FFF & result);
             }
             return errValue;
@@ -460,7 +460,7 @@ namespace VPSILib
         {
             int resetCnt = -1;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 result = 0;
@@ -469,7 +469,7 @@ namespace VPSILib
                                                             BlkRegOffset((byte)cardNum, RST_CNT_INC),
                                                             (byte)CARD_CTRL_REG.RST_CNT_REG,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     resetCnt = (int)(0x0FFF & result);
 
             }
@@ -481,7 +481,7 @@ namespace VPSILib
         {
             int errCount = -1;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 result = 0;
@@ -492,7 +492,7 @@ namespace VPSILib
                                                             BlkRegOffset((byte)cardNum, blkInc),
                                                             offset,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     errCount = (int)(0xFFFF & result);
             }
             return errCount;
@@ -503,7 +503,7 @@ namespace VPSILib
         {
             int errCount = -1;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 result = 0;
@@ -514,7 +514,7 @@ namespace VPSILib
                                                             BlkRegOffset((byte)cardNum, blkInc),
                                                             offset,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     errCount = (int)(0xFFFF & result);
             }
             return errCount;
@@ -523,7 +523,7 @@ namespace VPSILib
         // PortEnable
         public bool SQT_EnablePort(int cardNum, int portNum)
         {
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 data32 = 0;
@@ -545,14 +545,14 @@ namespace VPSILib
                                                              _wrtRspBuffer);
 
             }
-            return _VpStatus == QPSdk.VP_STATUS.SUCCESS;
+            return _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS;
         }
 
 
         // PortDisable
         public bool SQT_DisablePort(int cardNum, int portNum)
         {
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 data32 = 0;
@@ -576,13 +576,13 @@ namespace VPSILib
                                                               _wrtRspBuffer);
 
             }
-            return _VpStatus == QPSdk.VP_STATUS.SUCCESS;
+            return _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS;
         }
 
         // TxCounterEnable
         public bool SQT_EnableTxCounter(int cardNum, bool bEnable)
         {
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 data32 = 0;
@@ -598,7 +598,7 @@ namespace VPSILib
                                                              _wrtRspBuffer);
 
             }
-            return _VpStatus == QPSdk.VP_STATUS.SUCCESS;
+            return _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS;
         }
 
         // TxCountRead
@@ -607,7 +607,7 @@ namespace VPSILib
             // A failure returns 0, the same as a zero count, so only Status tells them apart.
             int txCount = 0;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 result = 0;
@@ -616,7 +616,7 @@ namespace VPSILib
                                                             BlkRegOffset((byte)cardNum, CNT_REG_INC),
                                                             (byte)CARD_CTRL_REG.TX_CNT_REG,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     txCount = (int)(0xFFFF & result);
             }
             return txCount;
@@ -628,7 +628,7 @@ namespace VPSILib
             // A failure returns 0, the same as a zero count, so only Status tells them apart.
             int rxCount = 0;
 
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 result = 0;
@@ -637,7 +637,7 @@ namespace VPSILib
                                                             BlkRegOffset((byte)cardNum, CNT_REG_INC),
                                                             (byte)CARD_CTRL_REG.RX_CNT_BASE,
                                                             out result);
-                if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                     rxCount = (int)(0xFFFF & result);
 
             }
@@ -647,7 +647,7 @@ namespace VPSILib
         // ClrToneCodes
         public bool SQT_ClrToneCodes()
         {
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 byte offset = 0;
@@ -663,7 +663,7 @@ namespace VPSILib
                                                                  offset,
                                                                  0x00,
                                                                  _wrtRspBuffer);
-                    if (_VpStatus != QPSdk.VP_STATUS.SUCCESS)
+                    if (_VpStatus != QPSdk.VP_STATUS.STATUS_SUCCESS)
                         break;
 
                     offset += 2;
@@ -674,13 +674,13 @@ namespace VPSILib
                     }
                 }
             }
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
         }
 
         // SetToneCodes
         public bool SQT_SetToneCodes(int bSpd, int spdNAck, int spdAck, int spd, int trgOff, int trgDelay)
         {
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32[] tones = new UInt32[MAX_TONE_REGS];
@@ -741,7 +741,7 @@ namespace VPSILib
                                                                  offset,
                                                                  tones[i],
                                                                  _wrtRspBuffer);
-                        if (_VpStatus != QPSdk.VP_STATUS.SUCCESS)
+                        if (_VpStatus != QPSdk.VP_STATUS.STATUS_SUCCESS)
                             break;
 
                         offset += 2;
@@ -753,13 +753,13 @@ namespace VPSILib
                     }
                 }
             }
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
         }
 
         // StartToning
         public bool SQT_StartToning(bool bEnable)
         {
-            _VpStatus = QPSdk.VP_STATUS.EQPT_ERR;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_UNSUCCESSFUL;
             if (_hDeviceConn != 0)
             {
                 UInt32 data32 = (UInt32)(bEnable ? (int)ENABLE_TONE.START_TONE : (int)ENABLE_TONE.STOP_TONE);
@@ -771,7 +771,7 @@ namespace VPSILib
                                                        data32,
                                                        _wrtRspBuffer);
             }
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS);
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
         }
 
         //

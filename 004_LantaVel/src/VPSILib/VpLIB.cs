@@ -77,7 +77,7 @@ namespace VPSILib
         //
         #region attributes and member variables
         private ResourceManager _rcMgr;
-        private QPSdk.VP_STATUS _VpStatus = QPSdk.VP_STATUS.NOT_INITIALIZED;
+        private QPSdk.VP_STATUS _VpStatus = QPSdk.VP_STATUS.STATUS_NO_INIT;
         private ushort[] _SQTLblLst;
         private ushort _VpLabel = 0;
         private uint _hDeviceConn = 0;
@@ -116,13 +116,13 @@ namespace VPSILib
             // The static myClass points at the most recently built instance. BusResetCallBack and
             // SSIBInterface.Find_SSIB work only through it.
             myClass = this;
-            _VpStatus = QPSdk.VP_STATUS.INVLD_HANDLE;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_INVALID_PARAMETER;
             // The adapter count is queried only when VpInitialize succeeds. Any failure, or zero
             // adapters, leaves the status at DEV_NOT_FOUND.
-            if ((_VpStatus = QPSdk.VpInitialize()) == QPSdk.VP_STATUS.SUCCESS)
+            if ((_VpStatus = QPSdk.VpInitialize()) == QPSdk.VP_STATUS.STATUS_SUCCESS)
                 _VpStatus = QPSdk.VPGetAdapterCount(out _AdapterCount);
-            if (_AdapterCount == 0 || _VpStatus != QPSdk.VP_STATUS.SUCCESS)
-            _VpStatus = QPSdk.VP_STATUS.DEV_NOT_FOUND;
+            if (_AdapterCount == 0 || _VpStatus != QPSdk.VP_STATUS.STATUS_SUCCESS)
+            _VpStatus = QPSdk.VP_STATUS.STATUS_NOT_FOUND;
         }
         #endregion
         //
@@ -137,7 +137,7 @@ namespace VPSILib
             int nodeCnt = 0;
             ulong phyMask = 0;
 
-            if (QPSdk.VPGetPhyNodeIds(_AdapterIndex, out phyMask) == QPSdk.VP_STATUS.SUCCESS)
+            if (QPSdk.VPGetPhyNodeIds(_AdapterIndex, out phyMask) == QPSdk.VP_STATUS.STATUS_SUCCESS)
             {
                 while (phyMask != 0)
                 {
@@ -157,7 +157,7 @@ namespace VPSILib
             // unchanged. It stops at the first adapter that reports devices.
             uint devCnt = 0;
 
-            _VpStatus = QPSdk.VP_STATUS.INVLD_HANDLE;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_INVALID_PARAMETER;
             if (_AdapterCount > 0)
             {
                 QPSdk.VpInitializeDeviceProfile(SSIBInterface.SSIB_PROFILE_ID,
@@ -167,11 +167,11 @@ namespace VPSILib
                 for (int adapter = 0; adapter < _AdapterCount; adapter++)
                 {
                     _VpStatus = QPSdk.VPDeviceCount(adapter, out devCnt);
-                    if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                    if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                         break;
                 }
             }
-            return (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.SUCCESS);
+            return (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS);
         }
 
         // Look for SQT devices and register for bus reset notification
@@ -179,7 +179,7 @@ namespace VPSILib
         {
             uint devCnt = 0;
 
-            _VpStatus = QPSdk.VP_STATUS.INVLD_HANDLE;
+            _VpStatus = QPSdk.VP_STATUS.STATUS_INVALID_PARAMETER;
             if (_AdapterCount > 0)
             {
                 // The SQT profile must be registered before VPDeviceCount can report SQT devices.
@@ -190,7 +190,7 @@ namespace VPSILib
                 for (_AdapterIndex = 0; _AdapterIndex < _AdapterCount; _AdapterIndex++)
                 {
                     _VpStatus = QPSdk.VPDeviceCount(_AdapterIndex, out devCnt);
-                    if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                    if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                         break;
                 }
                 // The decrement runs whenever the index is above zero, whether or not the loop
@@ -198,7 +198,7 @@ namespace VPSILib
                 if (_AdapterIndex > 0)
                     _AdapterIndex--;
 
-                if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                 {
                     byte[] lblFlags = new byte[devCnt];
                     _SQTLblLst = new ushort[devCnt];
@@ -206,7 +206,7 @@ namespace VPSILib
                     int lblBytes = (int)devCnt * 2;
 
                     _VpStatus = QPSdk.VPGetDeviceLabelList(_AdapterIndex, out lblBytes, _SQTLblLst, lblFlags);
-                    if (_VpStatus == QPSdk.VP_STATUS.SUCCESS)
+                    if (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                         _SQTDevCnt = devCnt;
 
                     myClass._VpNodeCnt = VpNodeCount();
@@ -216,13 +216,13 @@ namespace VPSILib
                 // index that was current at the first successful call.
                 if (!_bResetIsRegistered)
                 {
-                    if ((_VpStatus = QPSdk.VPRegisterBusResetNotification((uint)_AdapterIndex, myBusResetCallBack)) == QPSdk.VP_STATUS.SUCCESS)
+                    if ((_VpStatus = QPSdk.VPRegisterBusResetNotification((uint)_AdapterIndex, myBusResetCallBack)) == QPSdk.VP_STATUS.STATUS_SUCCESS)
                         _bResetIsRegistered = true;
                 }
             }
             // Returns true only when devices were found and the last SDK call, which may be the
             // registration, succeeded.
-            return (_VpStatus == QPSdk.VP_STATUS.SUCCESS && devCnt > 0);
+            return (_VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS && devCnt > 0);
         }
         #endregion
         //
@@ -241,7 +241,7 @@ namespace VPSILib
         /// </summary>
         public bool Status
         {
-            get { return _VpStatus == QPSdk.VP_STATUS.SUCCESS; }
+            get { return _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS; }
         }
         /// <summary>
         /// Read Only, Get driver status.ToE return value
