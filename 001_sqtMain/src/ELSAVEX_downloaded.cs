@@ -27,7 +27,7 @@ namespace sqtMain
 			Cursor = Cursors.WaitCursor;
 			labelConnSpdUpdate.Visible = true;
             for (int index = 0; index < m_PortsToTest; index++)
-                cfgData.RxConnectionSpeed(index, LantaVel.CONN_SPEEDK.SPEED_200);
+                cfgData.RxConnectionSpeed(index, LantaVel.CONN_SPEEDK.SPEEDk_S200);
 
 			tstSpdS200.Checked = true;
 			// Set connection speed
@@ -35,7 +35,7 @@ namespace sqtMain
                 result = UUTisConnected();
             if (!result)
             {
-                SetConnectionSpeed(LantaVel.CONN_SPEEDK.SPEED_200, true);
+                SetConnectionSpeed(LantaVel.CONN_SPEEDK.SPEEDk_S200, true);
             }
 			Cursor = Cursors.Default;
 			labelConnSpdUpdate.Visible = false;
@@ -50,7 +50,7 @@ namespace sqtMain
 			Cursor = Cursors.WaitCursor;
 			labelConnSpdUpdate.Visible = true;
             for (int index = 0; index < m_PortsToTest; index++)
-                cfgData.RxConnectionSpeed(index, LantaVel.CONN_SPEEDK.SPEED_400);
+                cfgData.RxConnectionSpeed(index, LantaVel.CONN_SPEEDK.SPEEDk_S400);
 
 			tstSpdS400.Checked = true;
 			// Set connection speed
@@ -59,7 +59,7 @@ namespace sqtMain
 
             if (!result)
             {
-                SetConnectionSpeed(LantaVel.CONN_SPEEDK.SPEED_400, true);
+                SetConnectionSpeed(LantaVel.CONN_SPEEDK.SPEEDk_S400, true);
             }
 			labelConnSpdUpdate.Visible = false;
 			Cursor = Cursors.Default;
@@ -74,7 +74,7 @@ namespace sqtMain
 			Cursor = Cursors.WaitCursor;
 			labelConnSpdUpdate.Visible = true;
             for (int index = 0; index < m_PortsToTest; index++)
-                cfgData.RxConnectionSpeed(index, LantaVel.CONN_SPEEDK.SPEED_800);
+                cfgData.RxConnectionSpeed(index, LantaVel.CONN_SPEEDK.SPEEDk_S800);
 
 			tstSpdS800.Checked = true;
 			// Set connection speed
@@ -83,7 +83,7 @@ namespace sqtMain
 
             if (!result)
             {
-                SetConnectionSpeed(LantaVel.CONN_SPEEDK.SPEED_800, true);
+                SetConnectionSpeed(LantaVel.CONN_SPEEDK.SPEEDk_S800, true);
             }
 
 			labelConnSpdUpdate.Visible = false;
@@ -915,6 +915,7 @@ namespace sqtMain
             SIT_TP0,
             SIT_TP1,
             SIT_TP2,
+            SIT_TP2S4TH,
             SIT_DONE,
             SIT_RETRY,
             SIT_NO_SQTTRIGCONN,
@@ -976,7 +977,7 @@ namespace sqtMain
     class portPolling
     {
         private frmMain f_main;
-        private LantaVel.ELSAVEX elsavex;
+        private LantaVel.QPSQT elsavex;
         private DateTime startTime;
         private DateTime lastTime;
         private TimeSpan elapsedTime;
@@ -987,7 +988,7 @@ namespace sqtMain
 
         public static int POLL_DELAY = 200;
 
-        public portPolling(LantaVel.ELSAVEX q, int portNum, frmMain f)
+        public portPolling(LantaVel.QPSQT q, int portNum, frmMain f)
         {
             port = portNum;
             elsavex = q;

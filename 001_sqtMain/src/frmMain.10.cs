@@ -476,18 +476,6 @@ namespace sqtMain {
     private int ampScale = 1;
 
     /// <summary>
-    /// State of the transmit signal quality test. SIT_INACTIVE is 0, so a new field of this type
-    /// starts inactive.
-    /// </summary>
-    private enum SITstate : int {
-      SIT_INACTIVE = 0,
-      SIT_READY,
-      SIT_SINGLE_ENDED,
-      SIT_DIFFERENTIAL,
-      SIT_DIFF_ACTIVE,
-      SIT_ACTIVE
-    }
-    /// <summary>
     /// The previous mode and the last single-ended mode are kept so the test can go back to them
     /// after a step changes the mode.
     /// </summary>
@@ -498,8 +486,8 @@ namespace sqtMain {
     /// <summary>
     /// Both the receive test speed and the highest connection speed start at 800 Mb/s.
     /// </summary>
-    private LantaVel.CONN_SPEEDK m_RxTestSpeed = LantaVel.CONN_SPEEDK.SPEED_800MBpsK;
-    private LantaVel.CONN_SPEEDK maxConnSpeed = LantaVel.CONN_SPEEDK.SPEED_800MBpsK;
+    private LantaVel.CONN_SPEEDK m_RxTestSpeed = LantaVel.CONN_SPEEDK.SPEEDk_S800;
+    private LantaVel.CONN_SPEEDK maxConnSpeed = LantaVel.CONN_SPEEDK.SPEEDk_S800;
 
     private bool m_SSIB_SinglePort = false;
     private bool m_SSIBmodeA = false;

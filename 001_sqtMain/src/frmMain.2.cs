@@ -75,7 +75,7 @@ namespace sqtMain
                     maxConnSpeed = cfgData.MaximumModSpeed;
                     // This comparison relies on the enum order: speeds at or above S800 enable the
                     // S800 receive button.
-                    rxConSpdS800.Enabled = ((maxConnSpeed >= CONN_SPEEDK.CONN_SPEEDS800 ? true : false));
+                    rxConSpdS800.Enabled = ((maxConnSpeed >= CONN_SPEEDK.SPEEDk_S800 ? true : false));
                     // Only port 0 is compared with the module's maximum. If it differs, the
                     // maximum is written to every port the device reports.
                     if (maxConnSpeed != cfgData.MaxCfgSpeed(0))
@@ -93,7 +93,7 @@ namespace sqtMain
                                 case 0:
                                     // Each connection gets its own BERT button first, followed by
                                     // the other two.
-                                    Connector1 = new Connection(qSQT, this, i + 1, cfgData.GetConnCfgData(LantaVel.CONN_NUM.CONN0), btnBERTphy1, btnBERTphy2, btnBERTphy3);
+                                    Connector1 = new Connection(qSQT, this, i + 1, cfgData.GetConnCfgData(LantaVel.CONN_NUM.CONN1), btnBERTphy1, btnBERTphy2, btnBERTphy3);
                                     if (Connector1 != null)
                                     {
                                         txtLvlConn1.Text = (ampScale * Connector1.TestLevel()).ToString();                   // UID 10/11
@@ -101,7 +101,7 @@ namespace sqtMain
                                     }
                                     break;
                                 case 1:
-                                    Connector2 = new Connection(qSQT, this, i + 1, cfgData.GetConnCfgData(LantaVel.CONN_NUM.CONN1), btnBERTphy2, btnBERTphy1, btnBERTphy3);
+                                    Connector2 = new Connection(qSQT, this, i + 1, cfgData.GetConnCfgData(LantaVel.CONN_NUM.CONN2), btnBERTphy2, btnBERTphy1, btnBERTphy3);
                                     if (Connector2 != null)
                                     {
                                         txtLvlConn2.Text = (ampScale * Connector2.TestLevel()).ToString();                   // UID 10/11
@@ -109,7 +109,7 @@ namespace sqtMain
                                     }
                                     break;
                                 case 2:
-                                    Connector3 = new Connection(qSQT, this, i + 1, cfgData.GetConnCfgData(LantaVel.CONN_NUM.CONN2), btnBERTphy3, btnBERTphy2, btnBERTphy1);
+                                    Connector3 = new Connection(qSQT, this, i + 1, cfgData.GetConnCfgData(LantaVel.CONN_NUM.CONN3), btnBERTphy3, btnBERTphy2, btnBERTphy1);
                                     if (Connector3 != null)
                                     {
                                         txtLvlConn3.Text = (ampScale * Connector3.TestLevel()).ToString();                   // UID 10/11
@@ -133,7 +133,7 @@ namespace sqtMain
                         SetConnectionSpeed(m_RxTestSpeed, false);           // UID 10/11
 
                         // UID TEST 10/10
-                        txtMargin.Text = cfgData.GetConnCfgData(LantaVel.CONN_NUM.CONN0).MarginPercent.ToString();
+                        txtMargin.Text = cfgData.GetConnCfgData(LantaVel.CONN_NUM.CONN1).MarginPercent.ToString();
                     }
                     bSpdUpDwn.Value = cfgData.TonesBeforeSpeed(0);
                     spdNoAckUpDwn.Value = cfgData.TonesSpeedNoAck(0);
@@ -259,25 +259,25 @@ namespace sqtMain
             // CONN_ANYSPEED changes nothing.
             switch (maxConnSpeed)
             {
-                case CONN_SPEEDK.CONN_SPEEDS100:
+                case CONN_SPEEDK.SPEEDk_S100:
                     rxConSpdS100.Enabled = true;
                     break;
-                case CONN_SPEEDK.CONN_SPEEDS200:
+                case CONN_SPEEDK.SPEEDk_S200:
                     rxConSpdS100.Enabled = true;
                     rxConSpdS200.Enabled = true;
                     break;
-                case CONN_SPEEDK.CONN_SPEEDS400:
+                case CONN_SPEEDK.SPEEDk_S400:
                     rxConSpdS100.Enabled = true;
                     rxConSpdS200.Enabled = true;
                     rxConSpdS400.Enabled = true;
                     break;
-                case CONN_SPEEDK.CONN_SPEEDS800:
+                case CONN_SPEEDK.SPEEDk_S800:
                     rxConSpdS100.Enabled = false;
                     rxConSpdS200.Enabled = false;
                     rxConSpdS400.Enabled = true;
                     rxConSpdS800.Enabled = true;
                     break;
-                case CONN_SPEEDK.CONN_ANYSPEED:
+                case CONN_SPEEDK.SPEEDk_UNK:
                     break;
                 default:
                     break;
@@ -300,23 +300,23 @@ namespace sqtMain
             // or any other value leaves both selections unchanged.
             switch (speed)
             {
-                case CONN_SPEEDK.CONN_SPEEDS100:
+                case CONN_SPEEDK.SPEEDk_S100:
                     rxConSpdS100.Checked = true;
                     tstSpdS100.Checked = true;  // DEFAULT BERT SPEED / MAX SPEED,JUST SAFETY
                     break;
-                case CONN_SPEEDK.CONN_SPEEDS200:
+                case CONN_SPEEDK.SPEEDk_S200:
                     rxConSpdS200.Checked = true;
                     tstSpdS200.Checked = true;
                     break;
-                case CONN_SPEEDK.CONN_SPEEDS400:
+                case CONN_SPEEDK.SPEEDk_S400:
                     rxConSpdS400.Checked = true;
                     tstSpdS400.Checked = true;
                     break;
-                case CONN_SPEEDK.CONN_SPEEDS800:
+                case CONN_SPEEDK.SPEEDk_S800:
                     rxConSpdS800.Checked = true;
                     tstSpdS800.Checked = true;
                     break;
-                case CONN_SPEEDK.CONN_ANYSPEED:
+                case CONN_SPEEDK.SPEEDk_UNK:
                     break;
                 default:
                     break;
@@ -674,7 +674,7 @@ namespace sqtMain
                         }
                         // The node count baseline is refreshed after plugging, so the next device
                         // change is compared against this state.
-                        m_NodeCnt = qSQT.elsaVex.NodeCount;       // can this really happen?
+                        m_NodeCnt = qSQT.qpSQT.NodeCount;       // can this really happen?
                     }
                 }
             }

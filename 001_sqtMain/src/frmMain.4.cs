@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using FindResources;
 using Microsoft.Win32;
 using NationalInstruments.VisaNS;
 using lantaVel;

@@ -43,7 +43,7 @@ namespace sqtMain
 						this.txSelSitBtn.Enabled = false;
 						this.txSelDSSitBtn.Enabled = true;
 					}
-					this.grpSITSQT.BackColor = this.colorGroupGood;
+					this.grpSITSQT.BackColor = colorGroupGood;
 					// "safe!=false" is the same as "safe". The counters are cleared once on entry
 					// to BERT, and setting curInit to "BERT" stops this from repeating on later
 					// calls.
@@ -194,19 +194,19 @@ namespace sqtMain
 			switch (conn)
 			{
 				case 1:
-					this.btnBERTphy1.Text = (this.rcvChkPort0.Checked ? this.lbl_send : this.lbl_FPGA);
-					this.btnBERTphy2.Text = (this.rcvChkPort1.Checked ? this.lbl_recv : this.lbl_FPGA);
-					this.btnBERTphy3.Text = (this.rcvChkPort1.Checked ? this.lbl_FPGA : this.lbl_recv);
+					this.btnBERTphy1.Text = (this.rcvChkPort0.Checked ? lbl_send : lbl_FPGA);
+					this.btnBERTphy2.Text = (this.rcvChkPort1.Checked ? lbl_recv : lbl_FPGA);
+					this.btnBERTphy3.Text = (this.rcvChkPort1.Checked ? lbl_FPGA : lbl_recv);
 					break;
 				case 2:
-					this.btnBERTphy2.Text = (this.rcvChkPort1.Checked ? this.lbl_send : this.lbl_FPGA);
-					this.btnBERTphy1.Text = (this.rcvChkPort0.Checked ? this.lbl_recv : this.lbl_FPGA);
-					this.btnBERTphy3.Text = (this.rcvChkPort0.Checked ? this.lbl_FPGA : this.lbl_recv);
+					this.btnBERTphy2.Text = (this.rcvChkPort1.Checked ? lbl_send : lbl_FPGA);
+					this.btnBERTphy1.Text = (this.rcvChkPort0.Checked ? lbl_recv : lbl_FPGA);
+					this.btnBERTphy3.Text = (this.rcvChkPort0.Checked ? lbl_FPGA : lbl_recv);
 					break;
 				case 3:
-					this.btnBERTphy3.Text = (this.rcvChkPort2.Checked ? this.lbl_send : this.lbl_FPGA);
-					this.btnBERTphy1.Text = (this.rcvChkPort1.Checked ? this.lbl_FPGA : this.lbl_recv);
-					this.btnBERTphy2.Text = (this.rcvChkPort1.Checked ? this.lbl_recv : this.lbl_FPGA);
+					this.btnBERTphy3.Text = (this.rcvChkPort2.Checked ? lbl_send : lbl_FPGA);
+					this.btnBERTphy1.Text = (this.rcvChkPort1.Checked ? lbl_FPGA : lbl_recv);
+					this.btnBERTphy2.Text = (this.rcvChkPort1.Checked ? lbl_recv : lbl_FPGA);
 					break;
 				default:
 					//NO-OP
@@ -400,18 +400,18 @@ namespace sqtMain
 		private void SITready()
 		{
 			if (this.m_SQTInitialized)
-				this.btnSITlocal.BackColor = this.colorBtnGood;
+				this.btnSITlocal.BackColor = colorBtnGood;
 			else
-				this.btnSITlocal.BackColor = this.colorBtnBad;
+				this.btnSITlocal.BackColor = colorBtnBad;
 
 			if (this.SQTModActive)
 			{
-				this.btnSITfpga.BackColor = this.colorBtnGood;
-				this.pbConnSITlocal.BackColor = this.colorConnected;
+				this.btnSITfpga.BackColor = colorBtnGood;
+				this.pbConnSITlocal.BackColor = colorConnected;
 			}
 			else
 			{
-				this.btnSITfpga.BackColor = this.colorBtnBad;
+				this.btnSITfpga.BackColor = colorBtnBad;
 			}
 		}
 
@@ -470,34 +470,34 @@ namespace sqtMain
 			if (this.m_UUTConnected)
 			{
 				pbTxConn.Visible = true;
-				btnTxPort.BackColor = this.colorBtnGood;
+				btnTxPort.BackColor = colorBtnGood;
 				pbTxConn.BackColor = System.Drawing.Color.LimeGreen;
 				pbRxConn.Visible = true;
-				btnRxPort.BackColor = this.colorBtnGood;
+				btnRxPort.BackColor = colorBtnGood;
 				pbRxConn.BackColor = System.Drawing.Color.LimeGreen;
 				// portX rcvErrRate button & conn update
 				switch(portNum)
 				{
 					case 0:
-						this.btnA0.BackColor = this.colorConnected;
-						this.btnB0.BackColor = this.rcvChkPort1.Checked ? this.colorConnected : this.colorDisabled;
-						this.btnC0.BackColor = this.rcvChkPort1.Checked ? this.colorDisabled : this.colorConnected;
+						this.btnA0.BackColor = colorConnected;
+						this.btnB0.BackColor = this.rcvChkPort1.Checked ? colorConnected : colorDisabled;
+						this.btnC0.BackColor = this.rcvChkPort1.Checked ? colorDisabled : colorConnected;
 						// rx display update
-						this.pbConnD1.BackColor = this.chkTstP0.Checked ? this.colorConnected : this.colorDisabled;
+						this.pbConnD1.BackColor = this.chkTstP0.Checked ? colorConnected : colorDisabled;
 						if (!m_ThreePortDevice) this.pbConnD3.Visible = false;
 						break;
 					case 1:
-						this.btnA0.BackColor = this.rcvChkPort0.Checked ? this.colorConnected : this.colorDisabled;
-						this.btnB0.BackColor = this.colorConnected;
-						this.btnC0.BackColor = this.rcvChkPort0.Checked ? this.colorDisabled : this.colorConnected;
-						this.pbConnD2.BackColor = this.chkTstP1.Checked ? this.colorConnected : this.colorDisabled;
+						this.btnA0.BackColor = this.rcvChkPort0.Checked ? colorConnected : colorDisabled;
+						this.btnB0.BackColor = colorConnected;
+						this.btnC0.BackColor = this.rcvChkPort0.Checked ? colorDisabled : colorConnected;
+						this.pbConnD2.BackColor = this.chkTstP1.Checked ? colorConnected : colorDisabled;
 						if (!m_ThreePortDevice) this.pbConnD3.Visible = false;
 						break;
 					case 2:
-						this.btnA0.BackColor = this.rcvChkPort1.Checked ? this.colorDisabled : this.colorConnected;
-						this.btnB0.BackColor = this.rcvChkPort1.Checked ? this.colorConnected : this.colorDisabled;
-						this.btnC0.BackColor = this.colorConnected;
-						this.pbConnD3.BackColor = this.chkTstP2.Checked ? this.colorConnected : this.colorDisabled;
+						this.btnA0.BackColor = this.rcvChkPort1.Checked ? colorDisabled : colorConnected;
+						this.btnB0.BackColor = this.rcvChkPort1.Checked ? colorConnected : colorDisabled;
+						this.btnC0.BackColor = colorConnected;
+						this.pbConnD3.BackColor = this.chkTstP2.Checked ? colorConnected : colorDisabled;
 						break;
 				}
 			}
@@ -507,13 +507,13 @@ namespace sqtMain
 				if (this.SQTModActive && this.Connector1 != null && this.Connector2 != null)
 				{
 					this.pbConnD1.Visible = this.Connector1.PortAConnected;
-					if (this.pbConnD1.Visible) this.pbConnD1.BackColor = (this.chkTstP0.Checked ? System.Drawing.Color.LimeGreen : this.colorDisabled);
+					if (this.pbConnD1.Visible) this.pbConnD1.BackColor = (this.chkTstP0.Checked ? System.Drawing.Color.LimeGreen : colorDisabled);
 					this.pbConnD2.Visible = this.Connector1.PortBConnected;
-					if (this.pbConnD2.Visible) this.pbConnD2.BackColor = (this.chkTstP1.Checked ? System.Drawing.Color.LimeGreen : this.colorDisabled);
+					if (this.pbConnD2.Visible) this.pbConnD2.BackColor = (this.chkTstP1.Checked ? System.Drawing.Color.LimeGreen : colorDisabled);
 					if (this.m_ThreePortDevice && this.Connector3 != null)
 					{
 						this.pbConnD3.Visible = this.Connector3.PortAConnected;
-						if (this.pbConnD3.Visible) this.pbConnD3.BackColor = (this.chkTstP2.Checked ? System.Drawing.Color.LimeGreen : this.colorDisabled);
+						if (this.pbConnD3.Visible) this.pbConnD3.BackColor = (this.chkTstP2.Checked ? System.Drawing.Color.LimeGreen : colorDisabled);
 					}
 					if (!m_ThreePortDevice) this.pbConnD3.Visible = false;
 				} // no-op when disable port
@@ -668,23 +668,23 @@ namespace sqtMain
 
 					// When the negotiated speed differs from the requested speed, sit.Speed is
 					// moved to the negotiated one before the user is asked. The mapping is S100→0,
-					// S200→1, S800→2, S1600→3. Any other value leaves Speed as it was.
+					// S200→1, S400→2, S800→3. Any other value leaves Speed as it was.
 					if (!(this.sendNode.Negotiated_speedCorrect(out actConnSpeed)))
 					{
 						string checkRate = this.sendNode.ConnectionSpeed;
 
 						switch(actConnSpeed)
 						{
-							case CONN_SPEEDK.CONN_SPEED_S100:
+							case CONN_SPEEDK.SPEEDk_S100:
 								this.qSQT.sit.Speed = 0;
 								break;
-							case CONN_SPEEDK.CONN_SPEED_S200:
+							case CONN_SPEEDK.SPEEDk_S200:
 								this.qSQT.sit.Speed = 1;
 								break;
-							case CONN_SPEEDK.CONN_SPEED_S800:
+							case CONN_SPEEDK.SPEEDk_S400:
 								this.qSQT.sit.Speed = 2;
 								break;
-							case CONN_SPEEDK.CONN_SPEED_S1600:
+							case CONN_SPEEDK.SPEEDk_S800:
 								this.qSQT.sit.Speed = 3;
 								break;
 

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Resources;
 
 using lantaVel;
-using sqtRepBase;
 
 namespace sqtMain
 {
@@ -307,10 +306,20 @@ namespace sqtMain
 		//====================================================
 		private void SelectAutomationResource()
 		{
-			FindResources.MainForm resourceForm = new FindResources.MainForm();
+			// One row a VISA instrument found: primary address, secondary address, resource name.
+			ListView found = new ListView();
+			foreach (string rsrc in NationalInstruments.VisaNS.ResourceManager.GetLocalManager().FindResources("?*INSTR"))
+			{
+				string[] parts = rsrc.Split(new string[] { "::" }, StringSplitOptions.None);
+				byte address;
+				string pri = (parts.Length > 2 && byte.TryParse(parts[1], out address)) ? parts[1] : "0";
+				string sec = (parts.Length > 3 && byte.TryParse(parts[2], out address)) ? parts[2] : "0";
+				found.Items.Add(new ListViewItem(new string[] { pri, sec, rsrc }));
+			}
+			LantaVel.VisaSelect resourceForm = new LantaVel.VisaSelect(found);
 			resourceForm.ShowDialog();
 			// The dialog result is not checked; the name is copied however the dialog was closed.
-			cfgData.ResourceName = resourceForm.ResourceName;
+			cfgData.ResourceName = (resourceForm.instrumentSelected != null) ? resourceForm.instrumentSelected.SubItems[2].Text : null;
 		}
 
         //=================================================

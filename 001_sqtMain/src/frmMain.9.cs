@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Threading;
 using NationalInstruments.VisaNS;
 using LantaVel;
-using tx;
 
 namespace sqtMain
 {
@@ -406,7 +405,7 @@ namespace sqtMain
                     (   txtBoxCon1MvLvl, ampScale,
                         trkBarCalConn1,
                         cmboConn1Sel.SelectedIndex,
-                        CARD_NUMBER.N1);
+                        CARD_NUMBER.NUM1);
             // The cached index is updated after the compare, so choosing the same entry again does
             // not rewrite the settings.
             cmboConn1Sel_index = cmboConn1Sel.SelectedIndex;
@@ -422,7 +421,7 @@ namespace sqtMain
                     (   txtBoxCon2MvLvl, ampScale,
                         trkBarCalConn2,
                         cmboConn2Sel.SelectedIndex,
-                        CARD_NUMBER.N2);
+                        CARD_NUMBER.NUM2);
 
             cmboConn2Sel_index = cmboConn2Sel.SelectedIndex;
         }
@@ -437,7 +436,7 @@ namespace sqtMain
                     (   txtBoxCon3MvLvl, ampScale,
                         trkBarCalConn3,
                         cmboConn3Sel.SelectedIndex,
-                        CARD_NUMBER.N3);
+                        CARD_NUMBER.NUM3);
 
             cmboConn3Sel_index = cmboConn3Sel.SelectedIndex;
         }
@@ -473,19 +472,19 @@ namespace sqtMain
             {
                 case 1:
                     dacVal = trkBarCalConn1.Value;
-                    cfg = cfgData.GetConnCfgData(CONN_NUM.N1);
+                    cfg = cfgData.GetConnCfgData(CONN_NUM.CONN1);
                     curText = txtBoxCon1MvLvl;
                     lvlIndex = cmboConn1Sel_index;
                     break;
                 case 2:
                     dacVal = trkBarCalConn2.Value;
-                    cfg = cfgData.GetConnCfgData(CONN_NUM.N2);
+                    cfg = cfgData.GetConnCfgData(CONN_NUM.CONN2);
                     curText = txtBoxCon2MvLvl;
                     lvlIndex = cmboConn2Sel_index;
                     break;
                 case 3:
                     dacVal = trkBarCalConn3.Value;
-                    cfg = cfgData.GetConnCfgData(CONN_NUM.N3);
+                    cfg = cfgData.GetConnCfgData(CONN_NUM.CONN3);
                     curText = txtBoxCon3MvLvl;
                     lvlIndex = cmboConn3Sel_index;
                     break;
@@ -604,24 +603,24 @@ namespace sqtMain
                     // Only indexes up to 5, which include custom, reload the text box and slider.
                     if (cmboConn1Sel.SelectedIndex <= 5)
                     {
-                        cfgSel = cfgData.GetConnCfgData(CONN_NUM.N1);
-                        cfgData.ChangePHYCfgEprom(txtBoxCon1MvLvl, ampScale, trkBarCalConn1, cmboConn1Sel.SelectedIndex, CARD_NUMBER.N1);
+                        cfgSel = cfgData.GetConnCfgData(CONN_NUM.CONN1);
+                        cfgData.ChangePHYCfgEprom(txtBoxCon1MvLvl, ampScale, trkBarCalConn1, cmboConn1Sel.SelectedIndex, CARD_NUMBER.NUM1);
                         trkBarCalConn1.Value = cfgSel.RdacCalGet(0, cmboConn1Sel.SelectedIndex);
                     }
                     break;
                 case 2:
                     if (cmboConn2Sel.SelectedIndex <= 5)
                     {
-                        cfgSel = cfgData.GetConnCfgData(CONN_NUM.N2);
-                        cfgData.ChangePHYCfgEprom(txtBoxCon2MvLvl, ampScale, trkBarCalConn2, cmboConn2Sel.SelectedIndex, CARD_NUMBER.N2);
+                        cfgSel = cfgData.GetConnCfgData(CONN_NUM.CONN2);
+                        cfgData.ChangePHYCfgEprom(txtBoxCon2MvLvl, ampScale, trkBarCalConn2, cmboConn2Sel.SelectedIndex, CARD_NUMBER.NUM2);
                         trkBarCalConn2.Value = cfgSel.RdacCalGet(0, cmboConn2Sel.SelectedIndex);
                     }
                     break;
                 case 3:
                     if (cmboConn3Sel.SelectedIndex <= 5)
                     {
-                        cfgSel = cfgData.GetConnCfgData(CONN_NUM.N3);
-                        cfgData.ChangePHYCfgEprom(txtBoxCon3MvLvl, ampScale, trkBarCalConn3, cmboConn3Sel.SelectedIndex, CARD_NUMBER.N3);
+                        cfgSel = cfgData.GetConnCfgData(CONN_NUM.CONN3);
+                        cfgData.ChangePHYCfgEprom(txtBoxCon3MvLvl, ampScale, trkBarCalConn3, cmboConn3Sel.SelectedIndex, CARD_NUMBER.NUM3);
                         trkBarCalConn3.Value = cfgSel.RdacCalGet(0, cmboConn3Sel.SelectedIndex);
                     }
                     break;
@@ -652,9 +651,9 @@ namespace sqtMain
                 if (exists)
                 {
                     cfgData.Calibration(doNewCalibrate.Checked, out m_LowestLvl, out m_HighestLvl);
-                    Connector1.UpdateConfigData(cfgData.GetConnCfgData(CONN_NUM.N1));
-                    Connector2.UpdateConfigData(cfgData.GetConnCfgData(CONN_NUM.N2));
-                    Connector3.UpdateConfigData(cfgData.GetConnCfgData(CONN_NUM.N3));
+                    Connector1.UpdateConfigData(cfgData.GetConnCfgData(CONN_NUM.CONN1));
+                    Connector2.UpdateConfigData(cfgData.GetConnCfgData(CONN_NUM.CONN2));
+                    Connector3.UpdateConfigData(cfgData.GetConnCfgData(CONN_NUM.CONN3));
                     MessageBox.Show("Updates have been saved", "FENVENIA-SQT", MessageBoxButtons.OK);
                     break;
                 }
@@ -915,14 +914,14 @@ namespace sqtMain
             this.Cursor = Cursors.WaitCursor;
             this.labelConnSpdUpdate.Visible = true;
             for (int i = 0; i < m_PortsToTest; i++)
-                cfgData.RxConnectionSpeed(i, CONN_SPEEDK.SPEEDK_1_15625);
+                cfgData.RxConnectionSpeed(i, CONN_SPEEDK.SPEEDk_S100);
             this.tstSpdS100.Checked = true;
             // Check to see if connection active
             if (SQTModActive)
                 retVal = (UUTisConnected()); // return if connection is active
             if(!retVal)
             {
-                SetConnectionSpeed(CONN_SPEEDK.SPEEDK_1_15625, true);
+                SetConnectionSpeed(CONN_SPEEDK.SPEEDk_S100, true);
             }
             labelConnSpdUpdate.Visible = false;
             this.Cursor = Cursors.Default;
