@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace SqtTests
+{
+    /// <summary>
+    /// Runs a piece of the program on its own STA thread, in a fresh working folder, and answers
+    /// the program's message boxes as an operator would (the first button), noting their text.
+    /// </summary>
+    internal static class FormHelper
+    {
+        public static readonly System.Collections.Generic.List<string> Boxes = new System.Collections.Generic.List<string>();
+
+        public static void RunSta(Action body)
+        {
+            Exception failure = null;
+            Thread t = new Thread(() =>
+            {
+                string dir = Path.Combine(Path.GetTempPath(), "sqt-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(dir);
+                Environment.CurrentDirectory = dir;
+                System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 300 };
+                closer.Tick += (s, e) => AnswerBoxes();
+                closer.Start();
+                try { body(); }
+                catch (Exception ex) { failure = ex; }
+                finally { closer.Stop(); }
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            if (!t.Join(TimeSpan.FromMinutes(8)))
+                throw new TimeoutException("the program did not finish");
+            if (failure != null)
+                throw new Exception("run failed", failure);
+        }
+
+        private static void AnswerBoxes()
+        {
+            foreach (Form f in Application.OpenForms)
+            {
+                if (!f.Modal)
+                    continue;
+                foreach (Control c in f.Controls)
+                    if (c is Label || c.GetType().Name.Contains("Label"))
+                        Boxes.Add(c.Text);
+                Boxes.Add(f.Text);
+                f.DialogResult = DialogResult.OK;
+                f.Close();
+                return;
+            }
+        }
+
+        /// <summary>Lets the form handle its events for a while.</summary>
+        public static void Pump(int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
+        }
+
+        public static void Call(object o, string name, params object[] args)
+        {
+            o.GetType().GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(o, args);
+        }
+    }
+}
