@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SqtTests
+{
+    public class ReceiveTests
+    {
+        private static void Click(object form, string button)
+        {
+            FormHelper.Call(form, button + "_Click", form, EventArgs.Empty);
+        }
+
+        [Fact]
+        public void A_short_receive_test_passes_and_its_report_is_saved()
+        {
+            FormHelper.RunSta(() =>
+            {
+                sqtMain.frmMain form = new sqtMain.frmMain();
+                try
+                {
+                    LantaVel.Config cfg = FormHelper.Field<LantaVel.Config>(form, "cfgData");
+                    cfg.GetConnCfgData(LantaVel.CONN_NUM.CONN1).SecsToRun = 2;
+                    FormHelper.Field<RadioButton>(form, "rxSelBertBtn").Checked = true;
+                    FormHelper.Field<TextBox>(form, "txtBERTUUT").Text = "UUT7";
+                    Click(form, "btnRcvFileNext");
+                    Assert.True(FormHelper.Field<TabControl>(form, "RcvOptions").Visible);
+                    Click(form, "btnRcvOptsNext");
+                    Click(form, "btnPolling");          // Start: verify the UUT, run the loop
+
+                    Assert.Equal("PASS", FormHelper.Field<Label>(form, "lblBERTresult").Text);
+                    Assert.True(long.Parse(FormHelper.Field<TextBox>(form, "txtPort0TotRecv").Text) > 0);
+                    string folder = FormHelper.Field<TextBox>(form, "tbRxPath").Text.Replace('\\', '/');
+                    string report = Directory.GetFiles(folder, "receiveResults_UUT7_*.xlsm").Single();
+                    string text = File.ReadAllText(report);
+                    Assert.Contains("B2\tUUT7", text);
+                    Assert.Contains("B6\tPASS", text);
+                    Assert.Contains("E9\tPASS", text);
+                    File.Delete(report);
+                }
+                finally
+                {
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
+    }
+}
