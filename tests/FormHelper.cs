@@ -46,6 +46,15 @@ namespace SqtTests
                     if (c is Label || c.GetType().Name.Contains("Label"))
                         Boxes.Add(c.Text);
                 Boxes.Add(f.Text);
+                foreach (Control c in f.Controls)
+                {
+                    Button b = c as Button;
+                    if (b != null && (b.DialogResult == DialogResult.Yes || b.DialogResult == DialogResult.OK || b.Text == "&Yes" || b.Text == "Yes" || b.Text == "OK"))
+                    {
+                        b.PerformClick();
+                        return;
+                    }
+                }
                 f.DialogResult = DialogResult.OK;
                 f.Close();
                 return;
