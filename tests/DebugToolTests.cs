@@ -1,0 +1,77 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SqtTests
+{
+    public class DebugToolTests
+    {
+        // The line-card stand-in's hook for changing the nodes on the bus.
+        [DllImport("QPVpSDK.dll")]
+        private static extern void SimSetNodes(int lineCards, int ssibBoard);
+
+        [Fact]
+        public void Gpib_commands_reach_the_instrument_and_the_reply_shows_in_the_trace()
+        {
+            FormHelper.RunSta(() =>
+            {
+                sqtMain.frmMain form = new sqtMain.frmMain();
+                try
+                {
+                    TextBox cmd = FormHelper.Field<TextBox>(form, "txtGpibCmd");
+                    TextBox trace = FormHelper.Field<TextBox>(form, "txtDebug");
+                    FormHelper.Field<RadioButton>(form, "rdoGpibExe").Checked = true;
+                    cmd.Text = "*IDN?";
+                    FormHelper.Call(form, "btnGpibCmd_Click", form, EventArgs.Empty);   // no resource open yet
+                    Assert.Contains("No Result returned", trace.Text);
+
+                    Assert.True(form.qSQT.viChannel.OpenResource("GPIB0::7::INSTR"));
+                    FormHelper.Call(form, "btnGpibCmd_Click", form, EventArgs.Empty);
+                    Assert.Contains("TEKTRONIX,TDS7404", trace.Text);
+
+                    FormHelper.Field<RadioButton>(form, "rdoGpibWrt").Checked = true;
+                    cmd.Text = ":CHANnel1:SCALe 0.25";
+                    FormHelper.Call(form, "btnGpibCmd_Click", form, EventArgs.Empty);
+                    FormHelper.Field<RadioButton>(form, "rdoGpibExe").Checked = true;
+                    cmd.Text = ":CHANnel1:SCALe?";
+                    FormHelper.Call(form, "btnGpibCmd_Click", form, EventArgs.Empty);
+                    Assert.Contains("0.25", trace.Text);
+                }
+                finally
+                {
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
+
+        [Fact]
+        public void Unplugging_and_replugging_the_cards_shows_on_the_screen()
+        {
+            FormHelper.RunSta(() =>
+            {
+                sqtMain.frmMain form = new sqtMain.frmMain();
+                try
+                {
+                    Label status = FormHelper.Field<Label>(form, "txtStatus");
+                    SimSetNodes(0, 0);
+                    FormHelper.Pump(500);
+                    Assert.Equal("QP-SQT module was unplugged. Reconnect to continue...", status.Text);
+                    Assert.Equal(1, form.NodeCnt);
+
+                    SimSetNodes(3, 0);
+                    FormHelper.Pump(500);
+                    Assert.StartsWith("QP SQT-SSIB driver active", status.Text);
+                    Assert.Equal(4, form.NodeCnt);
+                }
+                finally
+                {
+                    SimSetNodes(3, 0);
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
+    }
+}
