@@ -24,6 +24,11 @@ namespace SqtTests
                     LantaVel.Config cfg = FormHelper.Field<LantaVel.Config>(form, "cfgData");
                     cfg.GetConnCfgData(LantaVel.CONN_NUM.CONN1).SecsToRun = 2;
                     FormHelper.Field<RadioButton>(form, "rxSelBertBtn").Checked = true;
+                    FormHelper.Field<TextBox>(form, "txtBERTUUT").Text = "";
+                    int boxes = FormHelper.Boxes.Count;
+                    Click(form, "btnRcvFileNext");      // no UUT name: a warning, and the screen stays
+                    Assert.NotEqual("Receive Test Setup - 2", FormHelper.Field<GroupBox>(form, "grpRcvTest").Text);
+                    Assert.True(FormHelper.Boxes.Count > boxes);
                     FormHelper.Field<TextBox>(form, "txtBERTUUT").Text = "UUT7";
                     Click(form, "btnRcvFileNext");
                     Assert.True(FormHelper.Field<TabControl>(form, "RcvOptions").Visible);

@@ -652,7 +652,7 @@ namespace sqtMain
                     // "DS_Resource\SSIB_ConnectProbes.jpg". A step with no case leaves only the
                     // folder, so loading fails and the error box is shown.
                     fileName = mainPath + (!m_SSIBmodeA ? "BETA_Resource" : "DS_Resource") + "\\" + fileName;
-					pB.Image = Image.FromFile(fileName);
+					pB.Image = Image.FromFile(fileName.Replace('\\', Path.DirectorySeparatorChar));
 				}
 				catch
 				{
