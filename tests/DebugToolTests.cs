@@ -73,5 +73,36 @@ namespace SqtTests
                 }
             });
         }
+
+        [Fact]
+        public void Replacing_the_cards_by_an_ssib_switches_to_ssib_mode_and_back()
+        {
+            // The SSIB interface sends its service commands to cmd, which the build puts beside the tests.
+            Environment.SetEnvironmentVariable("PATH", AppDomain.CurrentDomain.BaseDirectory + ":" + Environment.GetEnvironmentVariable("PATH"));
+            FormHelper.RunSta(() =>
+            {
+                sqtMain.frmMain form = new sqtMain.frmMain();
+                try
+                {
+                    SimSetNodes(0, 1);
+                    FormHelper.Pump(1000);
+                    Assert.True(FormHelper.Field<bool>(form, "SSIBModActive"));
+                    Assert.True(form.qSQT.SSibActive);
+                    Assert.True(FormHelper.Field<RadioButton>(form, "txSelDSSitBtn").Enabled);
+                    Assert.False(FormHelper.Field<RadioButton>(form, "rxSelBertBtn").Enabled);
+
+                    SimSetNodes(3, 0);
+                    FormHelper.Pump(1000);
+                    Assert.False(FormHelper.Field<bool>(form, "SSIBModActive"));
+                    Assert.True(form.SQTConnected);
+                }
+                finally
+                {
+                    SimSetNodes(3, 0);
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
     }
 }

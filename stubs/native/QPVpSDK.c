@@ -9,7 +9,8 @@
  * Settings (environment): SQT_SIM_CARDS line cards (default 3), SQT_SIM_SSIB an SSIB board
  * (default 0), SQT_SIM_UUT 0 for no UUT on the ports (default 1), SQT_SIM_RDAC_LIMIT the RDAC
  * setting above which the UUT no longer receives cleanly (default 240: higher settings are
- * lower levels). SimSetNodes(cards, ssib) changes the nodes and raises a bus reset.
+ * lower levels). SimSetNodes(cards, ssib) changes the nodes and raises a bus reset. With an SSIB
+ * the bus also holds a single-port UUT; UB1394.c (the 1394 bus driver stand-in) shares this bus.
  */
 #include <stdint.h>
 #include <stdlib.h>
@@ -42,6 +43,14 @@ static uint32_t tones[4][8], tone_start;
 static uint32_t block0[8][16];
 static bus_reset_cb reset_cb;
 static double last_time;
+static int ssib_conns;          /* SSIB connections open: the first is the board, the second its responder */
+static uint32_t ssib_regs[2][16];
+static uint8_t resp_mem[64];    /* the UUT's responder memory, written and read by WBRraw / RBRraw */
+
+/* The bus in SSIB mode: the adapter, the line cards, the SSIB and a single-port UUT. Node ids
+ * run from the UUT up to the adapter; the root always holds the highest id. */
+enum { NODE_UUT, NODE_SSIB, NODE_ADAPTER, NODE_CARD };
+static int root_kind = NODE_ADAPTER, pending_root = -1;
 
 static int env_int(const char *name, int dflt)
 {
@@ -134,11 +143,42 @@ int VPGetDeviceLabelList(int adapter, int *size, uint16_t *labels, uint8_t *bloc
     return STATUS_SUCCESS;
 }
 
-/* Nodes: the adapter, one node a line card, and the SSIB. */
+int SimNodeCount(void) { start(); return 1 + cards + (ssib ? 1 + (uut ? 1 : 0) : 0); }
+
+/* The node id of the adapter, the SSIB or the UUT; 0x3F when it is not on the bus. */
+int SimNodeId(int kind)
+{
+    int order[3 + MAX_CARDS], n = 0, i;
+    start();
+    if (ssib && uut) order[n++] = NODE_UUT;
+    if (ssib) order[n++] = NODE_SSIB;
+    for (i = 0; i < cards; i++) order[n++] = NODE_CARD;
+    order[n++] = NODE_ADAPTER;
+    for (i = 0; i < n; i++)
+        if (order[i] == root_kind) { order[i] = order[n - 1]; order[n - 1] = root_kind; break; }
+    for (i = 0; i < n; i++)
+        if (order[i] == kind) return i;
+    return 0x3F;
+}
+
+/* A PHY config packet with the root holdoff bit names the next root; a bus reset makes it root. */
+void SimSetRoot(int nodeId)
+{
+    int k;
+    for (k = NODE_UUT; k <= NODE_ADAPTER; k++)
+        if (SimNodeId(k) == nodeId) pending_root = k;
+}
+
+void SimBusReset(void)
+{
+    if (pending_root >= 0) root_kind = pending_root;
+    pending_root = -1;
+}
+
+/* Nodes: the adapter, one node a line card, and in SSIB mode the SSIB and the UUT. */
 int VPGetPhyNodeIds(int adapter, uint64_t *ids)
 {
-    int n = 1 + cards + (ssib ? 1 : 0);
-    start();
+    int n = SimNodeCount();
     *ids = n >= 64 ? ~0ULL : ((1ULL << n) - 1);
     return STATUS_SUCCESS;
 }
@@ -159,6 +199,10 @@ void SimSetNodes(int lineCards, int ssibBoard)
 int VPOpenConnectionCallback(int adapter, int *connNum, void *cb, uint32_t *hDevice)
 {
     start();
+    if (adapter == 0 && ssib && strcmp(profile, "SSIB") == 0) {
+        *hDevice = ssib_conns++ ? 3 : 2;
+        return STATUS_SUCCESS;
+    }
     if (adapter != 0 || cards == 0) { *hDevice = 0; return STATUS_NOT_FOUND; }
     *connNum = 1;
     *hDevice = 1;
@@ -166,7 +210,7 @@ int VPOpenConnectionCallback(int adapter, int *connNum, void *cb, uint32_t *hDev
 }
 
 int VPCloseConnection(uint32_t hDevice) { return hDevice ? STATUS_SUCCESS : STATUS_INVALID_PARAMETER; }
-int VPCloseAllConnections(void) { return STATUS_SUCCESS; }
+int VPCloseAllConnections(void) { ssib_conns = 0; return STATUS_SUCCESS; }
 
 /* PHY register 8: connected, receive ok and disabled; 9: negotiated speed in bits 5-7. */
 static uint8_t phy_read(int c, int p, int reg)
@@ -197,6 +241,14 @@ int VPReadDeviceRegConnection(uint32_t hDevice, uint8_t blk, uint8_t off, uint32
     if (!hDevice) return STATUS_INVALID_PARAMETER;
     advance();
     *value = 0;
+    if (hDevice >= 2) {
+        /* SSIB: block 0 offset 0 its own node id, block 1 offset 4 the responder's node id */
+        if (!ssib) return STATUS_NOT_FOUND;
+        if (blk == 0 && off == 0) *value = (uint32_t)SimNodeId(NODE_SSIB);
+        else if (blk == 1 && off == 4) *value = (uint32_t)SimNodeId(NODE_UUT);
+        else *value = ssib_regs[blk & 1][off & 15];
+        return STATUS_SUCCESS;
+    }
     if (blk >= 0x40 && blk < 0x44) { *value = tones[blk - 0x40][(off / 2) & 7]; return STATUS_SUCCESS; }
     if (c == 0) {
         *value = (blk == 1 && off == 4) ? (uint32_t)cards << 8 : block0[inc][off & 15];
@@ -241,6 +293,11 @@ int VPWriteDeviceRegConnection(uint32_t hDevice, uint8_t blk, uint8_t off, uint3
     card_t *k;
     if (!hDevice) return STATUS_INVALID_PARAMETER;
     advance();
+    if (hDevice >= 2) {
+        if (!ssib) return STATUS_NOT_FOUND;
+        ssib_regs[blk & 1][off & 15] = data;    /* block 0 offset 0x0E: command, block 1: bias */
+        return STATUS_SUCCESS;
+    }
     if (blk >= 0x40 && blk < 0x44) { tones[blk - 0x40][(off / 2) & 7] = data; return STATUS_SUCCESS; }
     if (c == 0) {
         if (blk == 2 && off == 0) tone_start = data;
@@ -274,13 +331,35 @@ int VPReadDeviceRegConnectionW(uint32_t hDevice, uint8_t blk, uint8_t off, uint3
     return VPReadDeviceRegConnection(hDevice, blk, off, &resp[3]);
 }
 
-/* Reads by label address the same frame as the connection. */
+/* Reads by label address the same devices as the connections: labels from 0x10 are the SSIB. */
 int VPReadDeviceRegVpLabel(int adapter, uint16_t label, uint16_t tlabel, uint8_t blk, uint8_t off, uint32_t *value)
 {
-    return VPReadDeviceRegConnection(1, blk, off, value);
+    return VPReadDeviceRegConnection(label >= 0x10 ? 2 : 1, blk, off, value);
 }
 
 int VPWriteDeviceRegVpLabel(int adapter, uint16_t label, uint16_t tlabel, uint8_t blk, uint8_t off, uint16_t data, uint32_t *resp)
 {
-    return VPWriteDeviceRegConnection(1, blk, off, data, resp);
+    return VPWriteDeviceRegConnection(label >= 0x10 ? 2 : 1, blk, off, data, resp);
+}
+
+/* Block write and read requests to a node: only the UUT answers, from its responder memory. */
+static int block_request(uint16_t phys, uint32_t length)
+{
+    start();
+    if (!ssib || !uut || phys != (uint16_t)SimNodeId(NODE_UUT)) return STATUS_NOT_FOUND;
+    return length <= sizeof resp_mem ? STATUS_SUCCESS : STATUS_INVALID_PARAMETER;
+}
+
+int WBRraw(int adapter, uint16_t bus, uint16_t phys, uint64_t offset, uint8_t speed, uint32_t length, uint8_t *buf)
+{
+    int st = block_request(phys, length);
+    if (st == STATUS_SUCCESS) memcpy(resp_mem, buf, length);
+    return st;
+}
+
+int RBRraw(int adapter, uint16_t bus, uint16_t phys, uint64_t offset, uint8_t speed, uint32_t length, uint8_t *buf)
+{
+    int st = block_request(phys, length);
+    if (st == STATUS_SUCCESS) memcpy(buf, resp_mem, length);
+    return st;
 }
