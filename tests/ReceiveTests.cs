@@ -52,5 +52,39 @@ namespace SqtTests
                 }
             });
         }
+
+        [Fact]
+        public void A_test_level_the_uut_cannot_receive_gives_errors_and_fails()
+        {
+            FormHelper.RunSta(() =>
+            {
+                sqtMain.frmMain form = new sqtMain.frmMain();
+                try
+                {
+                    LantaVel.Config cfg = FormHelper.Field<LantaVel.Config>(form, "cfgData");
+                    cfg.GetConnCfgData(LantaVel.CONN_NUM.CONN1).SecsToRun = 2;
+                    foreach (LantaVel.CONN_NUM conn in new[] { LantaVel.CONN_NUM.CONN1, LantaVel.CONN_NUM.CONN2, LantaVel.CONN_NUM.CONN3 })
+                        for (int phy = 0; phy < 2; phy++)
+                            cfg.GetConnCfgData(conn).RdacCalSet(phy, (int)LantaVel.OUT_LVL.TST_LVL, 250);   // above the stand-in UUT's limit
+                    FormHelper.Field<RadioButton>(form, "rxSelBertBtn").Checked = true;
+                    FormHelper.Field<TextBox>(form, "txtBERTUUT").Text = "UUT8";
+                    Click(form, "btnRcvFileNext");
+                    Click(form, "btnRcvOptsNext");
+                    Click(form, "btnPolling");
+
+                    Assert.Equal("FAIL", FormHelper.Field<Label>(form, "lblBERTresult").Text);
+                    Assert.True(int.Parse(FormHelper.Field<TextBox>(form, "txtPort0Errors").Text) > 0);
+                    string folder = FormHelper.Field<TextBox>(form, "tbRxPath").Text.Replace('\\', '/');
+                    string report = Directory.GetFiles(folder, "receiveResults_UUT8_*.xlsm").Single();
+                    Assert.Contains("E9\tFAIL", File.ReadAllText(report));
+                    File.Delete(report);
+                }
+                finally
+                {
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
     }
 }

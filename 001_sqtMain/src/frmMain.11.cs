@@ -232,6 +232,8 @@ namespace sqtMain
 					continue;
 				SetConnection(port + 1);
 				lblBERTresult.Text = "Testing port " + port + "...";
+				txtPortSelect.Text = port.ToString();
+				txtTgtLvl.Text = m_UUTtestLevel.ToString();
 				Application.DoEvents();
 
 				int errors = 0, resets = 0;
@@ -253,9 +255,11 @@ namespace sqtMain
 					packets = sendNode.GetRxCount();
 					elapsed = DateTime.Now - portStart;
 					errBox[port].Text = (errors + resets).ToString();
-					recvBox[port].Text = packets.ToString();
+					recvBox[port].Text = (packets * 8L * sendNode.RatePayload).ToString();
 					txtElapsedTime.Text = (DateTime.Now - testStart).ToString(@"hh\:mm\:ss\.f");
 					txtRemainTime.Text = m_Level4Mode ? "--:--:--.-" : (elapsed < duration ? duration - elapsed : TimeSpan.Zero).ToString(@"hh\:mm\:ss\.f");
+					if (packets > 0)
+						txtTgtBer.Text = String.Format("{0:0.0E+0}", (errors + resets) / (packets * 8.0 * sendNode.RatePayload));
 					if (elapsed.TotalSeconds > 0)
 						txtPacketRate.Text = String.Format("{0:0.0} Mb/s", packets * 8.0 * sendNode.RatePayload / elapsed.TotalSeconds / 1.0e6);
 					if (!m_Level4Mode && elapsed >= duration)

@@ -9,7 +9,7 @@
  * Settings (environment): SQT_SIM_CARDS line cards (default 3), SQT_SIM_SSIB an SSIB board
  * (default 0), SQT_SIM_UUT 0 for no UUT on the ports (default 1), SQT_SIM_RDAC_LIMIT the RDAC
  * setting above which the UUT no longer receives cleanly (default 240: higher settings are
- * lower levels). SimSetNodes(cards, ssib) changes the nodes and raises a bus reset. With an SSIB
+ * lower levels), SQT_SIM_UUT_SPEED the UUT's highest speed (0 S100 .. 3 S800, default 2). SimSetNodes(cards, ssib) changes the nodes and raises a bus reset. With an SSIB
  * the bus also holds a single-port UUT; UB1394.c (the 1394 bus driver stand-in) shares this bus.
  */
 #include <stdint.h>
@@ -36,7 +36,7 @@ typedef struct {
     uint32_t regs[8][16];   /* other register words of the card's blocks */
 } card_t;
 
-static int initialized, cards = 3, ssib, uut = 1, rdac_limit = 240;
+static int initialized, cards = 3, ssib, uut = 1, uut_speed = 2, rdac_limit = 240;
 static const char *profile = "";
 static card_t card[MAX_CARDS + 1];
 static uint32_t tones[4][8], tone_start;
@@ -99,6 +99,7 @@ static void start(void)
     if (cards > MAX_CARDS) cards = MAX_CARDS;
     ssib = env_int("SQT_SIM_SSIB", 0);
     uut = env_int("SQT_SIM_UUT", 1);
+    uut_speed = env_int("SQT_SIM_UUT_SPEED", 2);
     rdac_limit = env_int("SQT_SIM_RDAC_LIMIT", 240);
     for (c = 1; c <= MAX_CARDS; c++)
         for (p = 0; p < 4; p++) {
@@ -212,13 +213,16 @@ int VPOpenConnectionCallback(int adapter, int *connNum, void *cb, uint32_t *hDev
 int VPCloseConnection(uint32_t hDevice) { return hDevice ? STATUS_SUCCESS : STATUS_INVALID_PARAMETER; }
 int VPCloseAllConnections(void) { ssib_conns = 0; return STATUS_SUCCESS; }
 
-/* PHY register 8: connected, receive ok and disabled; 9: negotiated speed in bits 5-7. */
+/* PHY register 8: connected, receive ok and disabled; 9: negotiated speed in bits 5-7, the lower
+ * of the port's maximum speed (register 10, bits 4-6) and the UUT's, kept while a UUT is on the
+ * port, enabled or not. */
 static uint8_t phy_read(int c, int p, int reg)
 {
+    int spd = (card[c].phy[p][10] >> 4) & 0x07;
     if (reg == 8)
         return (uint8_t)((port_up(c, p) ? 0x06 : 0) | (card[c].port_disabled[p] ? 0x01 : 0));
     if (reg == 9)
-        return (uint8_t)((card[c].phy[p][9] & 0x1F) | (port_up(c, p) ? ((card[c].phy[p][10] >> 4) & 0x07) << 5 : 0));
+        return (uint8_t)((card[c].phy[p][9] & 0x1F) | (uut && c >= 1 && c <= cards ? (spd < uut_speed ? spd : uut_speed) << 5 : 0));
     return card[c].phy[p][reg];
 }
 
