@@ -16,6 +16,7 @@ namespace SqtTests
                 sqtMain.frmMain form = new sqtMain.frmMain();
                 FormHelper.Field<RadioButton>(form, "btnConfigure").Checked = true;
                 FormHelper.Call(form, "btnConfigure_Click", form, EventArgs.Empty);
+                Assert.True(int.Parse(FormHelper.Field<TextBox>(form, "txtBoxDfltLevel").Text) > 0);   // levels shown in differential mode
                 FormHelper.Field<NumericUpDown>(form, "bSpdUpDwn").Value = 5;
                 FormHelper.Field<NumericUpDown>(form, "spdWAckUpDwn").Value = 3;
                 FormHelper.Call(form, "btnCalSaveCgs_Click", form, EventArgs.Empty);   // answers Yes: create the file
@@ -34,6 +35,38 @@ namespace SqtTests
                     form.Close();
                     form.Dispose();
                     File.Delete(cfgFile);
+                }
+            });
+        }
+
+        [Fact]
+        public void A_new_calibration_limits_the_levels_to_what_every_connection_can_reach()
+        {
+            FormHelper.RunSta(() =>
+            {
+                sqtMain.frmMain form = new sqtMain.frmMain();
+                try
+                {
+                    LantaVel.Config cfg = FormHelper.Field<LantaVel.Config>(form, "cfgData");
+                    int[] rdac = { 0, 60, 120, 180, 255 };
+                    LantaVel.CONN_NUM[] conns = { LantaVel.CONN_NUM.CONN1, LantaVel.CONN_NUM.CONN2, LantaVel.CONN_NUM.CONN3 };
+                    for (int c = 0; c < 3; c++)
+                        for (int pt = 0; pt < 5; pt++)
+                        {
+                            // 3 mV less a step from 800 mV; connection 2 is 20 mV lower throughout
+                            cfg.GetConnCfgData(conns[c]).VoutLevel(0, pt, 800 - 3 * rdac[pt] - (c == 1 ? 20 : 0));
+                            cfg.GetConnCfgData(conns[c]).RdacCalSet(0, pt, rdac[pt]);
+                        }
+                    int lowest, highest;
+                    cfg.Calibration(true, out lowest, out highest);
+                    Assert.Equal(35, lowest);       // the highest of the bottom levels (800 - 3 * 255)
+                    Assert.Equal(780, highest);     // the lowest of the top levels
+                    Assert.Equal(780, cfg.MaxOutputLevel);
+                }
+                finally
+                {
+                    form.Close();
+                    form.Dispose();
                 }
             });
         }

@@ -63,6 +63,7 @@ namespace sqtMain
                     }
                     else
                     {
+                        ampScale = 1;                   // differential: levels are shown as they are
                         rdoPeakAmplitude.Checked = false;
                         rdoDiffAmplitude.Checked = true;
                     }
