@@ -104,5 +104,30 @@ namespace SqtTests
                 }
             });
         }
+
+        [Fact]
+        public void The_port_tools_check_again_that_the_active_frame_is_still_there()
+        {
+            FormHelper.RunSta(() =>
+            {
+                sqtMain.frmMain form = new sqtMain.frmMain();
+                try
+                {
+                    int boxes = FormHelper.Boxes.Count;
+                    FormHelper.Field<TextBox>(form, "txtID").Text = "1";
+                    FormHelper.Field<TextBox>(form, "txtPort").Text = "2";
+                    FormHelper.Call(form, "btnEnablePort_Click", form, EventArgs.Empty);
+                    FormHelper.Call(form, "btnGetInfo_Click", form, EventArgs.Empty);
+                    Assert.Equal(boxes, FormHelper.Boxes.Count);          // no "could not be activated"
+                    Assert.True(form.SQTConnected);
+                    Assert.Single(FormHelper.Field<ListView>(form, "listView2").Items);
+                }
+                finally
+                {
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
     }
 }

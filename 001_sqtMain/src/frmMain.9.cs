@@ -232,12 +232,13 @@ namespace sqtMain
             if (!doTestLoop && ((Control.ModifierKeys & (Keys.Shift | Keys.Control)) == (Keys.Shift | Keys.Control)))
             {
                 // With Ctrl held, a letter arrives in KeyPress as its control character, so
-                // Ctrl+Shift+D gives 4. This toggles the hidden radioButton4.
+                // Ctrl+Shift+D gives 4. This toggles the hidden radioButton4 and dSelDebugBtn.
                 if (e.KeyChar == (char)4)    // 'D'
                 {
                     if (!SSIBModActive)
                         rxSelBertBtn.Enabled = (!SIBOnly) ? true : false;
                     radioButton4.Visible = !radioButton4.Visible;
+                    dSelDebugBtn.Visible = radioButton4.Visible;   // the port tools (debug-3) come and go with it
                 }
             }
             if (!doTestLoop && ((Control.ModifierKeys & (Keys.Shift | Keys.Control)) == (Keys.Shift | Keys.Control)))

@@ -54,7 +54,7 @@ namespace VPSILib
         public bool SQT_Connect()
         {
             // If pending or active connection, just return valid;                  
-            _VpStatus = QPSdk.VP_STATUS.STATUS_NOT_FOUND;
+            _VpStatus = (_hDeviceConn != 0) ? QPSdk.VP_STATUS.STATUS_SUCCESS : QPSdk.VP_STATUS.STATUS_NOT_FOUND;
             if (_hDeviceConn == 0)
             {
                 _ConnIndex = 0;
