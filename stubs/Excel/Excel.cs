@@ -4,6 +4,9 @@
 //   [Sheet name]        starts a sheet
 //   =name<TAB>B3        a name for a cell of that sheet
 //   B3<TAB>value        a cell value (\t, \n and \\ escaped)
+// A value that starts with '=' is a formula that joins "text", names and cells with '&'. The report
+// templates' change macros are stood in for by TemplateMacros: writing to a cell named CreateSheet,
+// Calculate, FindData or Summary runs the macro of that name.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -67,8 +70,7 @@ namespace Microsoft.Office.Interop.Excel
             {
                 if (line.StartsWith("[") && line.EndsWith("]"))
                 {
-                    sheet = new Worksheet(line.Substring(1, line.Length - 2));
-                    wbk.sheets.Add(sheet);
+                    sheet = wbk.Add(line.Substring(1, line.Length - 2));
                     continue;
                 }
                 int tab = line.IndexOf('\t');
@@ -87,12 +89,27 @@ namespace Microsoft.Office.Interop.Excel
             return wbk;
         }
 
-        internal Worksheet Find(string name)
+        internal Worksheet Add(string name)
+        {
+            Worksheet sheet = new Worksheet(this, name);
+            sheets.Add(sheet);
+            return sheet;
+        }
+
+        internal Worksheet TryFind(string name)
         {
             foreach (Worksheet s in sheets)
                 if (string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase))
                     return s;
-            throw new System.Runtime.InteropServices.COMException("No sheet named " + name);
+            return null;
+        }
+
+        internal Worksheet Find(string name)
+        {
+            Worksheet s = TryFind(name);
+            if (s == null)
+                throw new System.Runtime.InteropServices.COMException("No sheet named " + name);
+            return s;
         }
 
         public void Save() { SaveAs(fullName, null, null, null, null, null, XlSaveAsAccessMode.xlNoChange, null, null, null, null, null); }
@@ -142,13 +159,46 @@ namespace Microsoft.Office.Interop.Excel
 
     public class Worksheet
     {
-        private readonly SortedDictionary<long, string> cells = new SortedDictionary<long, string>();
+        internal readonly SortedDictionary<long, string> cells = new SortedDictionary<long, string>();
         internal readonly Dictionary<string, string> Names = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        internal readonly Workbook Book;
 
         public string Name { get; private set; }
         public Range Cells { get { return new Range(this, 1, 1, 1048576, 16384); } }
 
-        internal Worksheet(string name) { Name = name; }
+        internal Worksheet(Workbook book, string name) { Book = book; Name = name; }
+
+        // The value a cell shows: a formula joins its "text" parts and the values of the names
+        // and cells it refers to.
+        internal string GetValue(int row, int col)
+        {
+            string text = GetText(row, col);
+            if (text == null || !text.StartsWith("="))
+                return text;
+            StringBuilder value = new StringBuilder();
+            foreach (string part in text.Substring(1).Split('&'))
+            {
+                string p = part.Trim();
+                if (p.Length >= 2 && p.StartsWith("\"") && p.EndsWith("\""))
+                    value.Append(p, 1, p.Length - 2);
+                else
+                {
+                    Range r = Resolve(p);
+                    value.Append(GetValue(r.Row, r.Column));
+                }
+            }
+            return value.ToString();
+        }
+
+        // The name a cell has on this sheet, if any.
+        internal string NameOf(int row, int col)
+        {
+            string address = CellName(row, col);
+            foreach (KeyValuePair<string, string> n in Names)
+                if (string.Equals(n.Value.Replace("$", ""), address, StringComparison.OrdinalIgnoreCase))
+                    return n.Key;
+            return null;
+        }
 
         internal string GetText(int row, int col)
         {
@@ -193,7 +243,7 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         // An A1 address, an A1:B2 range, or a name of this sheet.
-        private Range Resolve(object cell)
+        internal Range Resolve(object cell)
         {
             Range given = cell as Range;
             if (given != null)
@@ -261,7 +311,7 @@ namespace Microsoft.Office.Interop.Excel
         {
             get
             {
-                string text = sheet.GetText(Row, Column);
+                string text = sheet.GetValue(Row, Column);
                 double number;
                 if (text != null && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
                     return number;
@@ -284,6 +334,9 @@ namespace Microsoft.Office.Interop.Excel
                     }
                     sheet.SetText(r, c, item == null ? null : Convert.ToString(item, CultureInfo.InvariantCulture));
                 }
+            string name = sheet.NameOf(Row, Column);
+            if (name != null && Row == LastRow && Column == LastColumn)
+                TemplateMacros.Changed(sheet, name, Convert.ToString(value, CultureInfo.InvariantCulture));
         }
     }
 }

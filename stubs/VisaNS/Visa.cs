@@ -86,10 +86,15 @@ namespace NationalInstruments.VisaNS
     }
 
     // The simulated scope: settings by header, and a differential square wave whose amplitude
-    // and offset can be set (":SIM:AMPLitude", ":SIM:OFFSet") like any other setting.
+    // and offset can be set (":SIM:AMPLitude", ":SIM:OFFSet") like any other setting. Setups saved
+    // with SAVE:SETUP are listed by FILESYSTEM:DIR?; an acquisition counts once the scope is run
+    // (ACQUIRE:STATE RUN); CURVE? sends the samples from DATA:START to DATA:STOP as a definite
+    // length block, scaled as the WFMPRE queries tell.
     internal class SimulatedScope
     {
         private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly List<string> savedSetups = new List<string>();
+        private int acquisitions;
 
         private static string Header(string command)
         {
@@ -118,12 +123,33 @@ namespace NationalInstruments.VisaNS
             {
                 int space = command.IndexOf(' ');
                 settings[header] = space < 0 ? "" : command.Substring(space + 1).Trim();
+                if (header == "SAVE:SETUP")
+                    savedSetups.Add(settings[header].Trim('"').ToUpperInvariant());
+                if (header == "ACQUIRE:STATE")
+                    acquisitions = settings[header] == "RUN" || settings[header] == "1" || settings[header] == "ON" ? 1 : acquisitions;
                 return null;
             }
             header = header.TrimEnd('?');
             double amplitude = Setting("SIM:AMPLITUDE", 0.4), offset = Setting("SIM:OFFSET", 1.2);
+            double swing = Math.Max(1, (int)Math.Min(120, amplitude * 200));
             switch (header)
             {
+                case "FILESYSTEM:DIR":
+                    return Text("\".\",\"..\"" + string.Concat(savedSetups.ConvertAll(n => ",\"" + n + "\"").ToArray()));
+                case "ACQUIRE:NUMACQ":
+                    return Text(acquisitions.ToString(CultureInfo.InvariantCulture));
+                case "WFMPRE:XINCR":
+                    return Text(Number(1.0 / Setting("HORIZONTAL:SAMPLERATE", 1.0e10)));
+                case "WFMPRE:XUNIT":
+                    return Text("\"s\"");
+                case "WFMPRE:YUNIT":
+                    return Text("\"V\"");
+                case "WFMPRE:YMULT":
+                    return Text(Number(amplitude / swing));
+                case "WFMPRE:YZERO":
+                    return Text(Number(offset));
+                case "WFMPRE:XZERO":
+                    return Text(Number(0));
                 case "*IDN":
                     return Text(Environment.GetEnvironmentVariable("SQT_VISA_IDN") ?? "TEKTRONIX,TDS7404,SIM0001,CF:91.1CT FV:4.0");
                 case "*OPC":
@@ -143,19 +169,24 @@ namespace NationalInstruments.VisaNS
             if (header.Contains("MEAN") || header.Contains("AVER") || header.Contains("VCM"))
                 return Text(Number(offset));
             if (header.Contains("CURV") || header.Contains("DATA"))
-                return Waveform(amplitude);
+                return Waveform((int)swing);
             return null;
         }
 
-        // One byte a sample: a square wave of 10 samples a half period around mid scale.
-        private byte[] Waveform(double amplitude)
+        // One byte a sample, 128 at the offset: a square wave of 10 samples a half period, in a
+        // definite length block ("#", digit count, length, samples, newline).
+        private byte[] Waveform(int swing)
         {
             int points = (int)Setting("HORIZONTAL:RECORDLENGTH", 500);
-            byte[] data = new byte[points + 1];
-            int swing = (int)Math.Min(120, amplitude * 200);
+            if (settings.ContainsKey("DATA:STOP"))
+                points = (int)Setting("DATA:STOP", points) - (int)Setting("DATA:START", 1) + 1;
+            string length = Math.Max(0, points).ToString(CultureInfo.InvariantCulture);
+            byte[] head = Encoding.ASCII.GetBytes("#" + length.Length + length);
+            byte[] data = new byte[head.Length + Math.Max(0, points) + 1];
+            head.CopyTo(data, 0);
             for (int i = 0; i < points; i++)
-                data[i] = (byte)(128 + ((i / 10) % 2 == 0 ? swing : -swing) / 2);
-            data[points] = 10;
+                data[head.Length + i] = (byte)(128 + ((i / 10) % 2 == 0 ? swing : -swing) / 2);
+            data[data.Length - 1] = 10;
             return data;
         }
     }
