@@ -9,7 +9,8 @@
  * Settings (environment): SQT_SIM_CARDS line cards (default 3), SQT_SIM_SSIB an SSIB board
  * (default 0), SQT_SIM_UUT 0 for no UUT on the ports (default 1), SQT_SIM_RDAC_LIMIT the RDAC
  * setting above which the UUT no longer receives cleanly (default 240: higher settings are
- * lower levels), SQT_SIM_UUT_SPEED the UUT's highest speed (0 S100 .. 3 S800, default 2). SimSetNodes(cards, ssib) changes the nodes and raises a bus reset. With an SSIB
+ * lower levels), SQT_SIM_UUT_SPEED the UUT's highest speed (0 S100 .. 3 S800, default 2),
+ * SQT_SIM_UUT_PORTS the UUT's ports in SSIB mode (default 1). SimSetNodes(cards, ssib) changes the nodes and raises a bus reset. With an SSIB
  * the bus also holds a single-port UUT; UB1394.c (the 1394 bus driver stand-in) shares this bus.
  */
 #include <stdint.h>
@@ -36,7 +37,7 @@ typedef struct {
     uint32_t regs[8][16];   /* other register words of the card's blocks */
 } card_t;
 
-static int initialized, cards = 3, ssib, uut = 1, uut_speed = 2, rdac_limit = 240;
+static int initialized, cards = 3, ssib, uut = 1, uut_speed = 2, uut_ports = 1, rdac_limit = 240;
 static const char *profile = "";
 static card_t card[MAX_CARDS + 1];
 static uint32_t tones[4][8], tone_start;
@@ -47,9 +48,11 @@ static int ssib_conns;          /* SSIB connections open: the first is the board
 static uint32_t ssib_regs[2][16];
 static uint8_t resp_mem[64];    /* the UUT's responder memory, written and read by WBRraw / RBRraw */
 
-/* The bus in SSIB mode: the adapter, the line cards, the SSIB and a single-port UUT. Node ids
- * run from the UUT up to the adapter; the root always holds the highest id. */
-enum { NODE_UUT, NODE_SSIB, NODE_ADAPTER, NODE_CARD };
+/* The bus in SSIB mode: the adapter, the line cards, the SSIB and the UUT; a UUT of more ports
+ * has its open port on the SSIB's responder PHY, a node of its own that answers block requests.
+ * Node ids run from the UUT up to the adapter; the root always holds the highest id. */
+enum { NODE_UUT, NODE_RESP, NODE_SSIB, NODE_ADAPTER, NODE_CARD };
+static int responder(void) { return uut_ports > 1 ? NODE_RESP : NODE_UUT; }
 static int root_kind = NODE_ADAPTER, pending_root = -1;
 
 static int env_int(const char *name, int dflt)
@@ -100,6 +103,7 @@ static void start(void)
     ssib = env_int("SQT_SIM_SSIB", 0);
     uut = env_int("SQT_SIM_UUT", 1);
     uut_speed = env_int("SQT_SIM_UUT_SPEED", 2);
+    uut_ports = env_int("SQT_SIM_UUT_PORTS", 1);
     rdac_limit = env_int("SQT_SIM_RDAC_LIMIT", 240);
     for (c = 1; c <= MAX_CARDS; c++)
         for (p = 0; p < 4; p++) {
@@ -144,7 +148,7 @@ int VPGetDeviceLabelList(int adapter, int *size, uint16_t *labels, uint8_t *bloc
     return STATUS_SUCCESS;
 }
 
-int SimNodeCount(void) { start(); return 1 + cards + (ssib ? 1 + (uut ? 1 : 0) : 0); }
+int SimNodeCount(void) { start(); return 1 + cards + (ssib ? 1 + (uut ? 1 : 0) + (uut && uut_ports > 1) : 0); }
 
 /* The node id of the adapter, the SSIB or the UUT; 0x3F when it is not on the bus. */
 int SimNodeId(int kind)
@@ -152,6 +156,7 @@ int SimNodeId(int kind)
     int order[3 + MAX_CARDS], n = 0, i;
     start();
     if (ssib && uut) order[n++] = NODE_UUT;
+    if (ssib && uut && uut_ports > 1) order[n++] = NODE_RESP;
     if (ssib) order[n++] = NODE_SSIB;
     for (i = 0; i < cards; i++) order[n++] = NODE_CARD;
     order[n++] = NODE_ADAPTER;
@@ -161,6 +166,8 @@ int SimNodeId(int kind)
         if (order[i] == kind) return i;
     return 0x3F;
 }
+
+int SimAdapterNodeId(void) { return SimNodeId(NODE_ADAPTER); }
 
 /* A PHY config packet with the root holdoff bit names the next root; a bus reset makes it root. */
 void SimSetRoot(int nodeId)
@@ -249,7 +256,7 @@ int VPReadDeviceRegConnection(uint32_t hDevice, uint8_t blk, uint8_t off, uint32
         /* SSIB: block 0 offset 0 its own node id, block 1 offset 4 the responder's node id */
         if (!ssib) return STATUS_NOT_FOUND;
         if (blk == 0 && off == 0) *value = (uint32_t)SimNodeId(NODE_SSIB);
-        else if (blk == 1 && off == 4) *value = (uint32_t)SimNodeId(NODE_UUT);
+        else if (blk == 1 && off == 4) *value = (uint32_t)SimNodeId(responder());
         else *value = ssib_regs[blk & 1][off & 15];
         return STATUS_SUCCESS;
     }
@@ -346,11 +353,11 @@ int VPWriteDeviceRegVpLabel(int adapter, uint16_t label, uint16_t tlabel, uint8_
     return VPWriteDeviceRegConnection(label >= 0x10 ? 2 : 1, blk, off, data, resp);
 }
 
-/* Block write and read requests to a node: only the UUT answers, from its responder memory. */
+/* Block write and read requests to a node: only the responder answers, from its memory. */
 static int block_request(uint16_t phys, uint32_t length)
 {
     start();
-    if (!ssib || !uut || phys != (uint16_t)SimNodeId(NODE_UUT)) return STATUS_NOT_FOUND;
+    if (!ssib || !uut || phys != (uint16_t)SimNodeId(responder())) return STATUS_NOT_FOUND;
     return length <= sizeof resp_mem ? STATUS_SUCCESS : STATUS_INVALID_PARAMETER;
 }
 

@@ -16,11 +16,10 @@
 #define RH_BIT 0x00800000u
 
 int SimNodeCount(void);
-int SimNodeId(int kind);
+int SimAdapterNodeId(void);
 void SimSetRoot(int nodeId);
 void SimBusReset(void);
 
-enum { NODE_ADAPTER = 2 };
 enum { OK = 0, FAILED = 1, NO_HANDLE = 4 };
 
 static uint32_t link_regs[64];  /* by register offset / 4 */
@@ -92,7 +91,7 @@ uint32_t C1394QueryInformation(uint32_t h, uint32_t oid, uint8_t *buf, uint32_t 
     return OK;
 }
 
-uint16_t C1394GetAdapterNodeID(uint32_t h) { return (uint16_t)(0xFFC0 | SimNodeId(NODE_ADAPTER)); }
+uint16_t C1394GetAdapterNodeID(uint32_t h) { return (uint16_t)(0xFFC0 | SimAdapterNodeId()); }
 
 uint16_t C1394BusReset(uint32_t h, int32_t shortReset)
 {
