@@ -70,5 +70,34 @@ namespace SqtTests
                 }
             });
         }
+
+        [Fact]
+        public void Auto_level_finds_the_highest_rdac_setting_the_uut_still_receives_cleanly()
+        {
+            FormHelper.RunSta(() =>
+            {
+                sqtMain.frmMain form = new sqtMain.frmMain();
+                try
+                {
+                    // As btnAutoFind_Click builds it, run on one connection without showing the dialog.
+                    LantaVel.Connection c1 = FormHelper.Field<LantaVel.Connection>(form, "Connector1"), c2 = FormHelper.Field<LantaVel.Connection>(form, "Connector2"), c3 = FormHelper.Field<LantaVel.Connection>(form, "Connector3");
+                    Button autoSet = FormHelper.Field<Button>(form, "btnAutoSet");
+                    LantaVel.Level level = new LantaVel.Level(null, ref autoSet, FormHelper.Field<LantaVel.Config>(form, "cfgData"), 3, ref c1, ref c2, ref c3);
+                    level.InitConnections(null, true, true, true);
+                    level.StartStopConns(1, 3, false);
+                    FormHelper.Call(level, "rdoBtnSingle_Click", level, EventArgs.Empty);
+                    level.FindLevels();
+
+                    int rdac = c1.configData.RdacCalGet(0, (int)LantaVel.OUT_LVL.TST_LVL);
+                    Assert.True(rdac > 230 && rdac <= 240, "found RDAC " + rdac);     // the stand-in UUT errs above 240
+                    Assert.Equal(c1.configData.RdacVal(0, rdac), level.MarginLevel);
+                }
+                finally
+                {
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
     }
 }
