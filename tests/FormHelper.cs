@@ -26,7 +26,14 @@ namespace SqtTests
                 closer.Start();
                 try { body(); }
                 catch (Exception ex) { failure = ex; }
-                finally { closer.Stop(); }
+                finally
+                {
+                    closer.Stop();
+                    // The run's images and forms are finalized here, while nothing else draws:
+                    // libgdiplus does not take finalizers on another thread well.
+                    GC.Collect();
+                    GC.WaitForPendingFinalizers();
+                }
             });
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
