@@ -13,6 +13,27 @@ namespace SqtTests
             FormHelper.Call(form, button + "_Click", form, EventArgs.Empty);
         }
 
+        // A receive run: the UUT name, the options, Start; returns the saved report.
+        private static string RunReceive(sqtMain.frmMain form, string uut)
+        {
+            FormHelper.Field<TextBox>(form, "txtBERTUUT").Text = uut;
+            Click(form, "btnRcvFileNext");
+            Assert.True(FormHelper.Field<TabControl>(form, "RcvOptions").Visible);
+            Click(form, "btnRcvOptsNext");
+            Click(form, "btnPolling");          // Start: verify the UUT, run the loop
+            string folder = FormHelper.Field<TextBox>(form, "tbRxPath").Text.Replace('\\', '/');
+            return Directory.GetFiles(folder, "receiveResults_" + uut + "_*.xlsm").Single();
+        }
+
+        // The receive screen, with 2 s of test a port.
+        private static LantaVel.Config Setup(sqtMain.frmMain form)
+        {
+            LantaVel.Config cfg = FormHelper.Field<LantaVel.Config>(form, "cfgData");
+            cfg.GetConnCfgData(LantaVel.CONN_NUM.CONN1).SecsToRun = 2;
+            FormHelper.Field<RadioButton>(form, "rxSelBertBtn").Checked = true;
+            return cfg;
+        }
+
         [Fact]
         public void A_short_receive_test_passes_and_its_report_is_saved()
         {
@@ -21,24 +42,16 @@ namespace SqtTests
                 sqtMain.frmMain form = new sqtMain.frmMain();
                 try
                 {
-                    LantaVel.Config cfg = FormHelper.Field<LantaVel.Config>(form, "cfgData");
-                    cfg.GetConnCfgData(LantaVel.CONN_NUM.CONN1).SecsToRun = 2;
-                    FormHelper.Field<RadioButton>(form, "rxSelBertBtn").Checked = true;
+                    Setup(form);
                     FormHelper.Field<TextBox>(form, "txtBERTUUT").Text = "";
                     int boxes = FormHelper.Boxes.Count;
                     Click(form, "btnRcvFileNext");      // no UUT name: a warning, and the screen stays
                     Assert.NotEqual("Receive Test Setup - 2", FormHelper.Field<GroupBox>(form, "grpRcvTest").Text);
                     Assert.True(FormHelper.Boxes.Count > boxes);
-                    FormHelper.Field<TextBox>(form, "txtBERTUUT").Text = "UUT7";
-                    Click(form, "btnRcvFileNext");
-                    Assert.True(FormHelper.Field<TabControl>(form, "RcvOptions").Visible);
-                    Click(form, "btnRcvOptsNext");
-                    Click(form, "btnPolling");          // Start: verify the UUT, run the loop
+                    string report = RunReceive(form, "UUT7");
 
                     Assert.Equal("PASS", FormHelper.Field<Label>(form, "lblBERTresult").Text);
                     Assert.True(long.Parse(FormHelper.Field<TextBox>(form, "txtPort0TotRecv").Text) > 0);
-                    string folder = FormHelper.Field<TextBox>(form, "tbRxPath").Text.Replace('\\', '/');
-                    string report = Directory.GetFiles(folder, "receiveResults_UUT7_*.xlsm").Single();
                     string text = File.ReadAllText(report);
                     Assert.Contains("B2\tUUT7", text);
                     Assert.Contains("B6\tPASS", text);
@@ -61,21 +74,14 @@ namespace SqtTests
                 sqtMain.frmMain form = new sqtMain.frmMain();
                 try
                 {
-                    LantaVel.Config cfg = FormHelper.Field<LantaVel.Config>(form, "cfgData");
-                    cfg.GetConnCfgData(LantaVel.CONN_NUM.CONN1).SecsToRun = 2;
+                    LantaVel.Config cfg = Setup(form);
                     foreach (LantaVel.CONN_NUM conn in new[] { LantaVel.CONN_NUM.CONN1, LantaVel.CONN_NUM.CONN2, LantaVel.CONN_NUM.CONN3 })
                         for (int phy = 0; phy < 2; phy++)
                             cfg.GetConnCfgData(conn).RdacCalSet(phy, (int)LantaVel.OUT_LVL.TST_LVL, 250);   // above the stand-in UUT's limit
-                    FormHelper.Field<RadioButton>(form, "rxSelBertBtn").Checked = true;
-                    FormHelper.Field<TextBox>(form, "txtBERTUUT").Text = "UUT8";
-                    Click(form, "btnRcvFileNext");
-                    Click(form, "btnRcvOptsNext");
-                    Click(form, "btnPolling");
+                    string report = RunReceive(form, "UUT8");
 
                     Assert.Equal("FAIL", FormHelper.Field<Label>(form, "lblBERTresult").Text);
                     Assert.True(int.Parse(FormHelper.Field<TextBox>(form, "txtPort0Errors").Text) > 0);
-                    string folder = FormHelper.Field<TextBox>(form, "tbRxPath").Text.Replace('\\', '/');
-                    string report = Directory.GetFiles(folder, "receiveResults_UUT8_*.xlsm").Single();
                     Assert.Contains("E9\tFAIL", File.ReadAllText(report));
                     File.Delete(report);
                 }
