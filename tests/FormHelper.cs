@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -12,6 +13,9 @@ namespace SqtTests
     internal static class FormHelper
     {
         public static readonly System.Collections.Generic.List<string> Boxes = new System.Collections.Generic.List<string>();
+
+        /// <summary>The path the next file dialog is given in its "File name:" box before Save.</summary>
+        public static string SaveAs;
 
         public static void RunSta(Action body)
         {
@@ -53,6 +57,14 @@ namespace SqtTests
                     if (c is Label || c.GetType().Name.Contains("Label"))
                         Boxes.Add(c.Text);
                 Boxes.Add(f.Text);
+                Label fileName = f.Controls.OfType<Label>().FirstOrDefault(c => c.Text == "File name:");
+                if (fileName != null && SaveAs != null)
+                {
+                    f.Controls.OfType<ComboBox>().First(c => c.Top == fileName.Top).Text = SaveAs;
+                    SaveAs = null;
+                    f.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                    return;
+                }
                 foreach (Control c in f.Controls)
                 {
                     Button b = c as Button;

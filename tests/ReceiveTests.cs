@@ -92,5 +92,36 @@ namespace SqtTests
                 }
             });
         }
+
+        [Fact]
+        public void The_new_buttons_keep_the_result_folder_and_name_picked_in_the_dialog()
+        {
+            FormHelper.RunSta(() =>
+            {
+                sqtMain.frmMain form = new sqtMain.frmMain();
+                try
+                {
+                    string folder = Path.Combine(Environment.CurrentDirectory, "picked");
+                    Directory.CreateDirectory(folder);
+                    FormHelper.Field<TextBox>(form, "tbRxPath").Text = FormHelper.Field<TextBox>(form, "tbTxPath").Text = folder;
+                    FormHelper.SaveAs = folder + "/Board9";     // the dialog answers with / paths
+                    Click(form, "btnChngRcvPath");
+                    FormHelper.SaveAs = folder + "/Run9";
+                    Click(form, "btnNewTxPath");
+
+                    LantaVel.Config cfg = FormHelper.Field<LantaVel.Config>(form, "cfgData");
+                    Assert.Equal("Board9", FormHelper.Field<TextBox>(form, "txtBERTUUT").Text);
+                    Assert.Equal(folder, cfg.BertResultPath);
+                    Assert.Equal("Run9", FormHelper.Field<TextBox>(form, "txtRunLabel").Text);
+                    Assert.Equal(folder, cfg.SitResultPath);
+                }
+                finally
+                {
+                    FormHelper.SaveAs = null;
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
     }
 }

@@ -875,9 +875,9 @@ namespace sqtMain
             saveFile.FileName = tbRxPath.Text + "\\" + txtBERTUUT.Text;
             if (saveFile.ShowDialog() == DialogResult.OK)
             {
-                // The chosen path is split at its last backslash. The file name goes to the text
-                // box, and only the folder is kept in the configuration.
-                int index = saveFile.FileName.LastIndexOf(@"\");
+                // The chosen path is split at its last folder separator. The file name goes to the
+                // text box, and only the folder is kept in the configuration.
+                int index = saveFile.FileName.LastIndexOfAny(new char[] { '\\', '/' });
                 txtBERTUUT.Text = saveFile.FileName.Substring(index + 1);
                 tbRxPath.Text = saveFile.FileName.Substring(0, index);
                 cfgData.BertResultPath = tbRxPath.Text;
@@ -890,7 +890,7 @@ namespace sqtMain
             saveFile.FileName = tbTxPath.Text + "\\" + txtRunLabel.Text;
             if (saveFile.ShowDialog() == DialogResult.OK)
             {
-                int index = saveFile.FileName.LastIndexOf(@"\");
+                int index = saveFile.FileName.LastIndexOfAny(new char[] { '\\', '/' });
                 txtRunLabel.Text = saveFile.FileName.Substring(index + 1);
                 tbTxPath.Text = saveFile.FileName.Substring(0, index);
                 cfgData.SitResultPath = tbTxPath.Text;
