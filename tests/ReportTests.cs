@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Reflection;
 using LantaVel;
 using Xunit;
 
@@ -36,6 +38,19 @@ namespace SqtTests
             Assert.Contains("C4\t350", text);
             Assert.Contains("AA2\t1", text);
             Assert.Contains("AC2\t3", text);
+        }
+
+        [Fact]
+        public void A_report_channel_whose_workbook_was_opened_and_closed_is_finalized_without_an_exception()
+        {
+            string book = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(book, "[Data]\n");
+            REPchannel rep = new REPchannel();
+            Assert.True(rep.openFile(book));
+            rep.closeFile();
+            typeof(REPchannel).GetMethod("Finalize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rep, null);  // as the finalizer thread runs it
+            GC.SuppressFinalize(rep);
+            File.Delete(book);
         }
     }
 }

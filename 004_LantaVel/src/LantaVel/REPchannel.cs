@@ -62,11 +62,11 @@ namespace LantaVel
 				try
 				{
 					xlWbk.Close(false, Type.Missing, Type.Missing);
+					Marshal.ReleaseComObject(xlWbk);
 				}
 				catch
 				{
 				}
-				Marshal.ReleaseComObject(xlWbk);
 				xlWbk = null;
 			}
 			if (xlApp != null)
