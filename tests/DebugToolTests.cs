@@ -106,7 +106,7 @@ namespace SqtTests
         }
 
         [Fact]
-        public void The_port_tools_check_again_that_the_active_frame_is_still_there()
+        public void The_port_tools_check_the_frame_again_and_enable_and_disable_the_port_named_in_the_boxes()
         {
             FormHelper.RunSta(() =>
             {
@@ -114,13 +114,21 @@ namespace SqtTests
                 try
                 {
                     int boxes = FormHelper.Boxes.Count;
+                    ListView info = FormHelper.Field<ListView>(form, "listView2");
                     FormHelper.Field<TextBox>(form, "txtID").Text = "1";
-                    FormHelper.Field<TextBox>(form, "txtPort").Text = "2";
+                    FormHelper.Field<TextBox>(form, "txtPort").Text = "1";
                     FormHelper.Call(form, "btnEnablePort_Click", form, EventArgs.Empty);
                     FormHelper.Call(form, "btnGetInfo_Click", form, EventArgs.Empty);
-                    Assert.Equal(boxes, FormHelper.Boxes.Count);          // no "could not be activated"
+                    Assert.Equal("1", info.Items[0].SubItems[2].Text);     // Connected
+                    Assert.Equal("0", info.Items[0].SubItems[4].Text);     // Disabled
+                    Assert.Equal("S400", info.Items[0].SubItems[6].Text);  // N_Speed
+
+                    FormHelper.Call(form, "btnDisablePort_Click", form, EventArgs.Empty);
+                    FormHelper.Call(form, "btnGetInfo_Click", form, EventArgs.Empty);
+                    Assert.Equal("0", info.Items[0].SubItems[2].Text);
+                    Assert.Equal("1", info.Items[0].SubItems[4].Text);
+                    Assert.Equal(boxes, FormHelper.Boxes.Count);          // each re-check finds the frame: no "could not be activated"
                     Assert.True(form.SQTConnected);
-                    Assert.Single(FormHelper.Field<ListView>(form, "listView2").Items);
                 }
                 finally
                 {

@@ -525,6 +525,8 @@ namespace sqtMain
 		{
 			if (this.qActive())
 			{
+				if (this.txtID.Text!="" && this.txtPort.Text!="")
+					this.qSQT.qpSQT.SQT_DisablePort(Convert.ToInt32(this.txtID.Text), Convert.ToInt32(this.txtPort.Text));
 			}
 		}
 
@@ -532,6 +534,8 @@ namespace sqtMain
 		{
 			if (this.qActive())
 			{
+				if (this.txtID.Text!="" && this.txtPort.Text!="")
+					this.qSQT.qpSQT.SQT_EnablePort(Convert.ToInt32(this.txtID.Text), Convert.ToInt32(this.txtPort.Text));
 			}
 		}
 		#endregion
@@ -553,6 +557,13 @@ namespace sqtMain
 				{
 					int serNum = Convert.ToInt32(this.txtID.Text);
 					int portNum = Convert.ToInt32(this.txtPort.Text);
+					// PHY port registers 8 to 13, one a column group of the row.
+					rxenable = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 8);
+					rxstate = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 9);
+					txstate = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 10);
+					ctrl = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 11);
+					cr2x = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 12);
+					portCtrl = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 13);
 
 					this.listView2.Items.Clear() ;
 					this.listView2.Items.Add(String.Format("{0:X2}", rxenable)) ;
