@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -91,6 +92,34 @@ namespace SqtTests
                     int rdac = c1.configData.RdacCalGet(0, (int)LantaVel.OUT_LVL.TST_LVL);
                     Assert.True(rdac > 230 && rdac <= 240, "found RDAC " + rdac);     // the stand-in UUT errs above 240
                     Assert.Equal(c1.configData.RdacVal(0, rdac), level.MarginLevel);
+                }
+                finally
+                {
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
+
+        [Fact]
+        public void Automatic_calibration_measures_each_point_on_the_scope_and_verifies_the_levels()
+        {
+            FormHelper.RunSta(() =>
+            {
+                sqtMain.frmMain form = new sqtMain.frmMain();
+                try
+                {
+                    LantaVel.ConfigData c1 = FormHelper.Field<LantaVel.Config>(form, "cfgData").GetConnCfgData(LantaVel.CONN_NUM.CONN1);
+                    int before = c1.VoutLevel(0, 0);
+                    FormHelper.Call(form, "AutoCal", 1);                  // Ctrl+click on C-1's Set, no scope opened
+                    Assert.StartsWith("Scope not found!", FormHelper.Boxes.Last());
+                    Assert.Equal(before, c1.VoutLevel(0, 0));
+
+                    Assert.True(form.qSQT.viChannel.OpenResource("GPIB0::7::INSTR"));
+                    FormHelper.Call(form, "AutoCal", 1);
+                    for (int point = 0; point < 5; point++)               // the stand-in's output: 1560 - 6 * RDAC mV p-p
+                        Assert.Equal((1560 - 6 * c1.RdacCalGet(0, point)) / 2, c1.VoutLevel(0, point));
+                    Assert.Contains(FormHelper.Boxes, b => b.StartsWith("Results:") && b.Contains("650mv = ") && b.Contains("200mv = "));
                 }
                 finally
                 {

@@ -57,6 +57,9 @@ namespace SqtTests
                     if (c is Label || c.GetType().Name.Contains("Label"))
                         Boxes.Add(c.Text);
                 Boxes.Add(f.Text);
+                System.Reflection.FieldInfo message = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                if (message != null)
+                    Boxes.Add((string)message.GetValue(f));        // Mono's message box draws its text itself
                 Label fileName = f.Controls.OfType<Label>().FirstOrDefault(c => c.Text == "File name:");
                 if (fileName != null && SaveAs != null)
                 {

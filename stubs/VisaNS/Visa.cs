@@ -3,10 +3,13 @@
 // scope: it keeps the settings written to it and answers queries from them and from a small
 // simulated signal, so the program's own parsing runs on real replies.
 // The resources it offers are in the environment variable SQT_VISA_RESOURCES (separated by ';',
-// default "GPIB0::7::INSTR"); the identity it answers to *IDN? is in SQT_VISA_IDN.
+// default "GPIB0::7::INSTR"); the identity it answers to *IDN? is in SQT_VISA_IDN. Its amplitude
+// measurement (:MEASure:RESults?) is of the SQT output the probe is on: the line-card stand-in
+// (QPVpSDK.dll) gives that level.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Runtime.InteropServices;
 using System.Text;
 
 namespace NationalInstruments.VisaNS
@@ -92,6 +95,10 @@ namespace NationalInstruments.VisaNS
     // length block, scaled as the WFMPRE queries tell.
     internal class SimulatedScope
     {
+        // The line-card stand-in's output level under the probe, in mV peak-to-peak.
+        [DllImport("QPVpSDK.dll")]
+        private static extern int SimOutputLevel();
+
         private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly List<string> savedSetups = new List<string>();
         private int acquisitions;
@@ -112,6 +119,13 @@ namespace NationalInstruments.VisaNS
         private static byte[] Text(string reply) { return Encoding.ASCII.GetBytes(reply + "\n"); }
 
         private static string Number(double value) { return value.ToString("0.000###E+00", CultureInfo.InvariantCulture); }
+
+        // A source in the scope's short form: CHANnel1 is CHAN1.
+        private static string ShortSource(string source)
+        {
+            string name = source.Trim().ToUpperInvariant();
+            return name.StartsWith("CHANNEL") ? "CHAN" + name.Substring(7) : name;
+        }
 
         // Returns the reply of a query, or null for a setting.
         public byte[] Execute(string command)
@@ -156,6 +170,17 @@ namespace NationalInstruments.VisaNS
                     return Text("1");
                 case "BUSY":
                     return Text("0");
+                case "MEASURE:SOURCE":      // both sources; the second is the first when one was set
+                {
+                    string set;
+                    string[] sources = (settings.TryGetValue(header, out set) ? set : "CHANnel1").Split(',');
+                    return Text(ShortSource(sources[0]) + "," + ShortSource(sources[sources.Length > 1 ? 1 : 0]));
+                }
+                case "MEASURE:RESULTS":     // name, current, minimum, maximum, mean, deviation, count
+                {
+                    string volts = Number(SimOutputLevel() / 1000.0);
+                    return Text("VAMPLITUDE(1)," + volts + "," + volts + "," + volts + "," + volts + "," + Number(0) + ",1");
+                }
             }
             string value;
             if (settings.TryGetValue(header, out value))

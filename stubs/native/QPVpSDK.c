@@ -12,6 +12,10 @@
  * lower levels), SQT_SIM_UUT_SPEED the UUT's highest speed (0 S100 .. 3 S800, default 2),
  * SQT_SIM_UUT_PORTS the UUT's ports in SSIB mode (default 1). SimSetNodes(cards, ssib) changes the nodes and raises a bus reset. With an SSIB
  * the bus also holds a single-port UUT; UB1394.c (the 1394 bus driver stand-in) shares this bus.
+ *
+ * Output level: an RDAC setting r drives its transmitter at 1560 - 6 * r mV peak-to-peak across
+ * the pair (r 0: 1560 mV, r 255: 30 mV), a plain straight line. SimOutputLevel() gives the level
+ * of the RDAC written last, the output a scope probe is put on (the VISA stand-in measures it).
  */
 #include <stdint.h>
 #include <stdlib.h>
@@ -47,6 +51,7 @@ static double last_time;
 static int ssib_conns;          /* SSIB connections open: the first is the board, the second its responder */
 static uint32_t ssib_regs[2][16];
 static uint8_t resp_mem[64];    /* the UUT's responder memory, written and read by WBRraw / RBRraw */
+static uint8_t *probed_rdac;    /* the RDAC written last */
 
 /* The bus in SSIB mode: the adapter, the line cards, the SSIB and the UUT; a UUT of more ports
  * has its open port on the SSIB's responder PHY, a node of its own that answers block requests.
@@ -331,11 +336,16 @@ int VPWriteDeviceRegConnection(uint32_t hDevice, uint8_t blk, uint8_t off, uint3
         else if (cmd == 0x2000) k->eemem[sel] = k->rdac[sel];                /* save RDAC */
         else if (cmd == 0xE000 && k->rdac[sel] < 255) k->rdac[sel]++;
         else if (cmd == 0x6000 && k->rdac[sel] > 0) k->rdac[sel]--;
+        if (cmd == 0xB000 || cmd == 0xE000 || cmd == 0x6000)
+            probed_rdac = &k->rdac[sel];
     } else {
         k->regs[inc][off & 15] = data;
     }
     return STATUS_SUCCESS;
 }
+
+/* The output level under the probe, in mV peak-to-peak; 0 before any RDAC is written. */
+int SimOutputLevel(void) { return probed_rdac ? 1560 - 6 * *probed_rdac : 0; }
 
 int VPReadDeviceRegConnectionW(uint32_t hDevice, uint8_t blk, uint8_t off, uint32_t *resp)
 {
