@@ -21,8 +21,7 @@ namespace SqtTests
                 FormHelper.Field<NumericUpDown>(form, "bSpdUpDwn").Value = 5;
                 FormHelper.Field<NumericUpDown>(form, "spdWAckUpDwn").Value = 3;
                 FormHelper.Call(form, "btnCalSaveCgs_Click", form, EventArgs.Empty);   // answers Yes: create the file
-                form.Close();
-                form.Dispose();
+                FormHelper.Close(form);
                 Assert.True(File.Exists(cfgFile));
 
                 form = new sqtMain.frmMain();
@@ -33,8 +32,7 @@ namespace SqtTests
                 }
                 finally
                 {
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                     File.Delete(cfgFile);
                 }
             });
@@ -66,8 +64,7 @@ namespace SqtTests
                 }
                 finally
                 {
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }
@@ -95,8 +92,7 @@ namespace SqtTests
                 }
                 finally
                 {
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }
@@ -123,8 +119,7 @@ namespace SqtTests
                 }
                 finally
                 {
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }

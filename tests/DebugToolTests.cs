@@ -40,8 +40,7 @@ namespace SqtTests
                 }
                 finally
                 {
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }
@@ -68,8 +67,7 @@ namespace SqtTests
                 finally
                 {
                     SimSetNodes(3, 0);
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }
@@ -99,8 +97,7 @@ namespace SqtTests
                 finally
                 {
                     SimSetNodes(3, 0);
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }
@@ -132,8 +129,7 @@ namespace SqtTests
                 }
                 finally
                 {
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }

@@ -83,6 +83,18 @@ namespace SqtTests
             }
         }
 
+        /// <summary>
+        /// Closes a run's form. Its report channels are not finalized later, while another run's
+        /// form is open: all channels share one workbook, and their finalizer closes it.
+        /// </summary>
+        public static void Close(sqtMain.frmMain form)
+        {
+            form.Close();
+            form.Dispose();
+            GC.SuppressFinalize(form.qSQT.repRx);
+            GC.SuppressFinalize(form.qSQT.repTx);
+        }
+
         /// <summary>Lets the form handle its events for a while.</summary>
         public static void Pump(int ms)
         {

@@ -60,8 +60,7 @@ namespace SqtTests
                 }
                 finally
                 {
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }
@@ -87,8 +86,7 @@ namespace SqtTests
                 }
                 finally
                 {
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }
@@ -118,8 +116,7 @@ namespace SqtTests
                 finally
                 {
                     FormHelper.SaveAs = null;
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }

@@ -17,6 +17,7 @@ namespace SqtTests
             Assert.Equal("AA", rep.colLetter(27));
             Assert.Equal("AZ", rep.colLetter(52));
             Assert.Equal("BA", rep.colLetter(53));
+            GC.SuppressFinalize(rep);       // see FormHelper.Close
         }
 
         [Fact]
@@ -38,6 +39,7 @@ namespace SqtTests
             Assert.Contains("C4\t350", text);
             Assert.Contains("AA2\t1", text);
             Assert.Contains("AC2\t3", text);
+            GC.SuppressFinalize(rep);
         }
 
         [Fact]

@@ -22,8 +22,7 @@ namespace SqtTests
                 }
                 finally
                 {
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }

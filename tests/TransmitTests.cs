@@ -61,8 +61,7 @@ namespace SqtTests
                 }
                 finally
                 {
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }
@@ -96,8 +95,7 @@ namespace SqtTests
                 finally
                 {
                     SimSetNodes(3, 0);
-                    form.Close();
-                    form.Dispose();
+                    FormHelper.Close(form);
                 }
             });
         }
