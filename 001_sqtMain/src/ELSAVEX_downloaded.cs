@@ -714,9 +714,7 @@ namespace sqtMain
 		// Called by the RunLevel() thread when ut is complete
 		public void FindComplete(IAsyncResult itfAR)
 		{
-            Control.CheckForIllegalCrossThreadCalls = false;
-            FindLevelEnable(true);
-            Control.CheckForIllegalCrossThreadCalls = true;
+            BeginInvoke(new MethodInvoker(delegate { FindLevelEnable(true); }));
 		}
 
 		private void btnAutoStop_Click(object sender, EventArgs e)
@@ -1015,12 +1013,13 @@ namespace sqtMain
                     Thread.Sleep(POLL_DELAY);
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 Debug.WriteLine("abort requested, exiting startPollThreaded");
                 // Cancels the pending abort so ThreadAbortException is not rethrown at the end of
                 // the catch, letting the thread exit normally.
-                Thread.ResetAbort();
+                if (ex is ThreadAbortException)
+                    Thread.ResetAbort();
             }
         }
 
@@ -1061,7 +1060,8 @@ namespace sqtMain
             // Measured from the start of startPollThreaded. TimeSpan text looks like
             // 00:01:05.2000000 for 65.2 seconds.
             elapsedTime = lastTime.Subtract(startTime);
-            f_main.txtElapsedTime.Text = elapsedTime.ToString();
+            string elapsedText = elapsedTime.ToString();
+            f_main.BeginInvoke(new MethodInvoker(delegate { f_main.txtElapsedTime.Text = elapsedText; }));
         }
     }
 }
