@@ -282,10 +282,11 @@ namespace sqtMain
                             bool speedProcessing = (SSIBModActive && txToneSpdS800.Checked) ? true : false;
                             bool singlePort = (SSIBModActive && m_SSIB_SinglePort) ? true : false;
                             if (!speedProcessing && !qSQT.sit.TestTrigger) {
-                                // If port 2 is not checked but all ports are, the next state is
-                                // SIT_DONE. No port 2 test is run in that case.
+                                // When all ports or port 2 are checked, the next state is
+                                // SIT_TP2, unless port 2 is unchecked (a two-port device under
+                                // all ports): then the run ends with the report.
                                 if ((txchkAllPorts.Checked || txChkPort2.Checked) && !singlePort)
-                                    m_SITmode = txChkPort2.Checked ? SITstate.SIT_TP2 : SITstate.SIT_DONE;
+                                    m_SITmode = txChkPort2.Checked ? SITstate.SIT_TP2 : SITstate.SIT_UUT_OUT;
                                 else
                                     m_SITmode = SITstate.SIT_UUT_OUT;
                             }
@@ -420,6 +421,7 @@ namespace sqtMain
                             if (txChkPort2.Checked) m_SITmode = SITstate.SIT_TP2;
                             else m_SITmode = SITstate.SIT_UUT_OUT;
                             StartPortTests(0);
+                            m_lastSITmode = SITstate.SIT_TP0;
                             break;
                         case 1:
                             m_PortInitComplete = false;
