@@ -130,6 +130,7 @@ namespace sqtMain
                     // disabled further down while the polling thread is suspended and is put back
                     // to this value once the SIT and BERT setup has run.
                     bool tempPollingButtonEnabledState = btnPolling.Enabled;
+                    bool pollSuspended = false;
                     // Nothing is touched once the form is closing; frmMain_Closing sets this flag
                     // before aborting the polling thread.
                     if (localShutdown) return;
@@ -164,6 +165,7 @@ namespace sqtMain
                         try
                         {
                             pollingThread.Suspend();
+                            pollSuspended = true;
                         }
                         catch { System.Diagnostics.Debug.WriteLine("  *** exception in pollingThread.Suspend ***  "); }
                     }
@@ -182,6 +184,11 @@ namespace sqtMain
                         if (safe) System.Diagnostics.Debug.WriteLine("starting BERTready");
                         BERTready(safe);
                         if (safe) System.Diagnostics.Debug.WriteLine("finished BERTready");
+                    }
+                    if (pollSuspended)
+                    {
+                        try { pollingThread.Resume(); }
+                        catch { System.Diagnostics.Debug.WriteLine("  *** exception in pollingThread.Resume ***  "); }
                     }
                     // Restored before checkForMainScreen so that the main screen logic sees the
                     // button as it was on entry.
@@ -286,6 +293,7 @@ namespace sqtMain
                             else if (rcvChkPort2.Checked)
                             {
                                 Connector1.ConfigurePortConnections(1, 3, 2);
+                                Connector3.ConfigurePortConnections(3, 1, 2);
                                 sendNode = Connector1; disableNode = Connector2;
                                 SetDUTConnStatus(0, pbConnD1, btnDp0, pbConnD3, btnDp2);
                             }
@@ -311,7 +319,7 @@ namespace sqtMain
                             else if (rcvChkPort0.Checked)
                             {
                                 Connector3.ConfigurePortConnections(3, 1, 2);
-                                Connector2.ConfigurePortConnections(2, 3, 1);
+                                Connector1.ConfigurePortConnections(1, 3, 2);
                                 sendNode = Connector3; disableNode = Connector2;
                                 SetDUTConnStatus(2, pbConnD3, btnDp2, pbConnD1, btnDp0);
                             }
@@ -356,7 +364,7 @@ namespace sqtMain
                 {
                     Connector3.ConfigurePortConnections(3, 2, 1);
                     Connector3.SetPortConnectionUI(btnDp0, btnDp1, btnDp2);
-                    Connector1.ConfigurePortConnections(1, 2, 3);
+                    Connector2.ConfigurePortConnections(2, 3, 1);
                     sendNode = Connector3; disableNode = Connector1;
                     SetDUTConnStatus(2, pbConnD3, btnDp2, pbConnD2, btnDp1);
                 }
@@ -422,11 +430,11 @@ namespace sqtMain
 					if(qActive()) 
 					{
 						// Both ID and port fields must be filled, or false is returned.
-						// Convert.ToInt32 throws on text that is not a number.
+						// Text that is not a number also returns false.
 						if(txtID.Text != "" && txtPort.Text != "")
 						{
-							int id = System.Convert.ToInt32(txtID.Text);
-							int port = System.Convert.ToInt32(txtPort.Text);
+							int id, port;
+							if (!int.TryParse(txtID.Text, out id) || !int.TryParse(txtPort.Text, out port)) return false;
 							listView2.Items.Clear();
 							// Each status byte is shown in hex, followed by its single bits from
 							// bit 3 down to bit 0.
