@@ -882,10 +882,10 @@ public partial class frmMain:Form
         }
         else
         {
-            // All Ports always sets the range 0 to 2 here, independent of m_ThreePortDevice.
+            // All Ports sets the range 0 to 2 on a three-port device and 0 to 1 otherwise.
             m_SITmode = SITstate.SIT_TP0;
             m_startPort = 0;
-            m_endPort = 2;
+            m_endPort = (m_ThreePortDevice) ? 2 : 1;
         }
 
 

@@ -817,10 +817,10 @@ namespace sqtMain
             }
             else
             {
-                // hard coded
+                // 0 to 2 on a three-port device and 0 to 1 otherwise
                 m_SITmode = SITstate.SIT_TP0;
                 m_startPort = 0;
-                m_endPort = 2;
+                m_endPort = m_ThreePortDevice ? 2 : 1;
             }
 
             qSQT.sit.Port = m_startPort;
