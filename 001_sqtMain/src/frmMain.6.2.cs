@@ -513,12 +513,14 @@ namespace sqtMain
             }
             else
             {
-                // Convert.ToInt32 throws on non-numeric text. The stored level is the box value
+                // Text that is not a whole number is not stored. The stored level is the box value
                 // divided by ampScale; for example, 1000 with ampScale 2 gives 500.
-                UpdateConnTestLevel(connNum, cmboConn1Sel.SelectedIndex, trkBarCalConn1.Value, Convert.ToInt32(txtBoxCon1MvLvl.Text) / ampScale);
+                int lvl;
+                if (!int.TryParse(txtBoxCon1MvLvl.Text, out lvl)) return;
+                UpdateConnTestLevel(connNum, cmboConn1Sel.SelectedIndex, trkBarCalConn1.Value, lvl / ampScale);
                 if (cmboConn1Sel.SelectedIndex == 5) //Custom voltage
                 {
-                    txtLvlConn1.Text = (ampScale == 1) ? txtBoxCon1MvLvl.Text : (Convert.ToInt32(txtBoxCon1MvLvl.Text) / ampScale).ToString();
+                    txtLvlConn1.Text = (ampScale == 1) ? txtBoxCon1MvLvl.Text : (lvl / ampScale).ToString();
                 }
             }
         }
@@ -538,10 +540,12 @@ namespace sqtMain
             }
             else
             {
-                UpdateConnTestLevel(connNum, cmboConn2Sel.SelectedIndex, trkBarCalConn2.Value, Convert.ToInt32(txtBoxCon2MvLvl.Text) / ampScale);
+                int lvl;
+                if (!int.TryParse(txtBoxCon2MvLvl.Text, out lvl)) return;
+                UpdateConnTestLevel(connNum, cmboConn2Sel.SelectedIndex, trkBarCalConn2.Value, lvl / ampScale);
                 if (cmboConn2Sel.SelectedIndex == 5) //Custom voltage
                 {
-                    txtLvlConn2.Text = (ampScale == 1) ? txtBoxCon2MvLvl.Text : (Convert.ToInt32(txtBoxCon2MvLvl.Text) / ampScale).ToString();
+                    txtLvlConn2.Text = (ampScale == 1) ? txtBoxCon2MvLvl.Text : (lvl / ampScale).ToString();
                 }
             }
         }
@@ -561,10 +565,12 @@ namespace sqtMain
             }
             else
             {
-                UpdateConnTestLevel(connNum, cmboConn3Sel.SelectedIndex, trkBarCalConn3.Value, Convert.ToInt32(txtBoxCon3MvLvl.Text) / ampScale);
+                int lvl;
+                if (!int.TryParse(txtBoxCon3MvLvl.Text, out lvl)) return;
+                UpdateConnTestLevel(connNum, cmboConn3Sel.SelectedIndex, trkBarCalConn3.Value, lvl / ampScale);
                 if (cmboConn3Sel.SelectedIndex == 5) //Custom voltage
                 {
-                    txtLvlConn3.Text = (ampScale == 1) ? txtBoxCon3MvLvl.Text : (Convert.ToInt32(txtBoxCon3MvLvl.Text) / ampScale).ToString();
+                    txtLvlConn3.Text = (ampScale == 1) ? txtBoxCon3MvLvl.Text : (lvl / ampScale).ToString();
                 }
             }
         }
@@ -786,7 +792,8 @@ namespace sqtMain
             int max = 772;
             if (txtBoxCon1MvLvl.Text != "")
             {
-                if (Convert.ToInt32(txtBoxCon1MvLvl.Text) > (ampScale * max)) txtBoxCon1MvLvl.Text = (ampScale * max).ToString();
+                int val;
+                if (int.TryParse(txtBoxCon1MvLvl.Text, out val) && val > (ampScale * max)) txtBoxCon1MvLvl.Text = (ampScale * max).ToString();
             }
             else txtBoxCon1MvLvl.Text = "0";
         }
@@ -796,7 +803,8 @@ namespace sqtMain
             int max = 772;
             if (txtBoxCon2MvLvl.Text != "")
             {
-                if (Convert.ToInt32(txtBoxCon2MvLvl.Text) > (ampScale * max)) txtBoxCon2MvLvl.Text = (ampScale * max).ToString();
+                int val;
+                if (int.TryParse(txtBoxCon2MvLvl.Text, out val) && val > (ampScale * max)) txtBoxCon2MvLvl.Text = (ampScale * max).ToString();
             }
             else txtBoxCon2MvLvl.Text = "0";
         }
@@ -806,7 +814,8 @@ namespace sqtMain
             int max = 772;
             if (txtBoxCon3MvLvl.Text != "")
             {
-                if (Convert.ToInt32(txtBoxCon3MvLvl.Text) > (ampScale * max)) txtBoxCon3MvLvl.Text = (ampScale * max).ToString();
+                int val;
+                if (int.TryParse(txtBoxCon3MvLvl.Text, out val) && val > (ampScale * max)) txtBoxCon3MvLvl.Text = (ampScale * max).ToString();
             }
             else txtBoxCon3MvLvl.Text = "0";
         }
@@ -831,6 +840,9 @@ namespace sqtMain
                 {
                     TestToneOutOfRange();
                     m_ToneCntTestBusy = false;
+                    if ((bSpdUpDwn.Value + spdNoAckUpDwn.Value + spdWAckUpDwn.Value) <= (decimal)MAX_TONE_CNT)
+                        for (int index = 0; index < m_PortsToTest; index++)
+                            cfgData.TonesBeforeSpeed(index, (int)bSpdUpDwn.Value);
                 }
             }
             else
@@ -846,6 +858,9 @@ namespace sqtMain
                 {
                     TestToneOutOfRange();
                     m_ToneCntTestBusy = false;
+                    if ((bSpdUpDwn.Value + spdNoAckUpDwn.Value + spdWAckUpDwn.Value) <= (decimal)MAX_TONE_CNT)
+                        for (int index = 0; index < m_PortsToTest; index++)
+                            cfgData.TonesSpeedNoAck(index, (int)spdNoAckUpDwn.Value);
                 }
             }
             else
