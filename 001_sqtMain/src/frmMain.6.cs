@@ -109,6 +109,7 @@ namespace sqtMain
 			// The polling button's state is saved here so it can be put back after polling is
 			// paused during the init.
 			bool	orgPolState = this.btnPolling.Enabled;
+			bool	pollSuspended = false;
 
 			// This is set by frmMain_Closing, so no init runs once the form has started to close.
 			if (localShutdown)
@@ -143,7 +144,7 @@ namespace sqtMain
 				(this.pollingThread.ThreadState & (ThreadState.Unstarted|ThreadState.Stopped)) == 0)
 			{
 				this.btnPolling.Enabled = false;
-				try { this.pollingThread.Suspend(); }
+				try { this.pollingThread.Suspend(); pollSuspended = true; }
 				catch { System.Diagnostics.Debug.WriteLine("  *** exception in pollingThread.Suspend ***  "); }
 			}
 
@@ -168,6 +169,12 @@ namespace sqtMain
 				this.BERTready(safe);
 				if (safe) 
 					System.Diagnostics.Debug.WriteLine("finished BERTready");
+			}
+
+			if (pollSuspended)
+			{
+				try { this.pollingThread.Resume(); }
+				catch { System.Diagnostics.Debug.WriteLine("  *** exception in pollingThread.Resume ***  "); }
 			}
 
 			this.btnPolling.Enabled = orgPolState;
@@ -265,6 +272,7 @@ namespace sqtMain
 					else if (rcvChkPort2.Checked)
 					{	// SEND: PORT1, RECV: PORT3 & PORT2
 						this.Connector1.ConfigurePortConnections(1, 3, 2);
+						this.Connector3.ConfigurePortConnections(3, 1, 2);
 						this.sendNode = this.Connector1;
 						this.disableNode = this.Connector2;
 						SetDUTConnStatus(0, this.pbConnD1, this.btnDp0, this.pbConnD3, this.btnDp2);
@@ -292,7 +300,7 @@ namespace sqtMain
 					else if (rcvChkPort0.Checked)
 					{	// SEND: PORT3, RECV: PORT1 & PORT2
 						this.Connector3.ConfigurePortConnections(3, 1, 2);
-						this.Connector2.ConfigurePortConnections(2, 3, 1);
+						this.Connector1.ConfigurePortConnections(1, 3, 2);
 
 						this.sendNode = this.Connector3;
 						this.disableNode = this.Connector2;
@@ -340,7 +348,7 @@ namespace sqtMain
 		{	// SEND: Port3 = RECV: Port1 & Port2
 			this.Connector3.ConfigurePortConnections(3, 2, 1);
 			this.Connector3.SetPortConnectionUI(this.btnDp0, this.btnDp1, this.btnDp2);
-			this.Connector1.ConfigurePortConnections(1, 2, 3);
+			this.Connector2.ConfigurePortConnections(2, 3, 1);
 			// [3] no action to connector
 			this.sendNode = this.Connector3;
 			this.disableNode = this.Connector1;
@@ -525,8 +533,9 @@ namespace sqtMain
 		{
 			if (this.qActive())
 			{
-				if (this.txtID.Text!="" && this.txtPort.Text!="")
-					this.qSQT.qpSQT.SQT_DisablePort(Convert.ToInt32(this.txtID.Text), Convert.ToInt32(this.txtPort.Text));
+				int id, port;
+				if (int.TryParse(this.txtID.Text, out id) && int.TryParse(this.txtPort.Text, out port))
+					this.qSQT.qpSQT.SQT_DisablePort(id, port);
 			}
 		}
 
@@ -534,8 +543,9 @@ namespace sqtMain
 		{
 			if (this.qActive())
 			{
-				if (this.txtID.Text!="" && this.txtPort.Text!="")
-					this.qSQT.qpSQT.SQT_EnablePort(Convert.ToInt32(this.txtID.Text), Convert.ToInt32(this.txtPort.Text));
+				int id, port;
+				if (int.TryParse(this.txtID.Text, out id) && int.TryParse(this.txtPort.Text, out port))
+					this.qSQT.qpSQT.SQT_EnablePort(id, port);
 			}
 		}
 		#endregion
@@ -551,12 +561,10 @@ namespace sqtMain
 
 			if (this.qActive())
 			{
-				// Both boxes must be non-empty. Convert.ToInt32 throws FormatException on
-				// non-numeric text.
-				if (this.txtID.Text!="" && this.txtPort.Text!="")
+				// Both boxes must hold whole numbers; otherwise nothing is read.
+				int serNum, portNum;
+				if (int.TryParse(this.txtID.Text, out serNum) && int.TryParse(this.txtPort.Text, out portNum))
 				{
-					int serNum = Convert.ToInt32(this.txtID.Text);
-					int portNum = Convert.ToInt32(this.txtPort.Text);
 					// PHY port registers 8 to 13, one a column group of the row.
 					rxenable = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 8);
 					rxstate = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 9);
