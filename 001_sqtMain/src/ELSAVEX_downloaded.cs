@@ -140,7 +140,8 @@ namespace sqtMain
 			// In peak mode the entered value is halved before clamping, so the limits apply to the
 			// differential level. For example, 700 in peak becomes 350 and is then held within
 			// m_LowestLvl to m_HighestLvl.
-			level = Convert.ToInt32(txtBoxDfltLevel.Text);
+			if (!int.TryParse(txtBoxDfltLevel.Text, out level))
+				return;
 			if (rdoPeakAmplitude.Checked)
 			{
 				ampScale = 2;
@@ -216,12 +217,13 @@ namespace sqtMain
 		private void txtBoxDfltLevel_TextChanged(object sender, EventArgs e)
 		{
 			// Empty text is replaced by "0", which raises this handler again and marks the level
-			// as changed. Non-numeric text throws.
+			// as changed. Text that is not a whole number is not capped.
 			if (txtBoxDfltLevel.Text != "")
 			{
 				// The cap follows the amplitude mode: in peak mode with m_HighestLvl of 500, the
 				// box is limited to 1000.
-				if (Convert.ToInt32(txtBoxDfltLevel.Text) > ampScale * m_HighestLvl)
+				int lvl;
+				if (int.TryParse(txtBoxDfltLevel.Text, out lvl) && lvl > ampScale * m_HighestLvl)
 					txtBoxDfltLevel.Text = (ampScale * m_HighestLvl).ToString();
 				m_BERTLvlChange = true;
 			}

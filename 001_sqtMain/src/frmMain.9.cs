@@ -524,12 +524,14 @@ namespace sqtMain
             else
             {
                 // The typed level is divided by ampScale using integer division; with ampScale 2,
-                // an entry of 601 is stored as 300. The text must be numeric, or Convert.ToInt32
-                // throws.
-                UpdateConnTestLevel(calConn, cmboConn1Sel.SelectedIndex, trkBarCalConn1.Value, Convert.ToInt32(txtBoxCon1MvLvl.Text) / ampScale);
+                // an entry of 601 is stored as 300. Text that is not a whole number is not
+                // stored.
+                int lvl;
+                if (!int.TryParse(txtBoxCon1MvLvl.Text, out lvl)) return;
+                UpdateConnTestLevel(calConn, cmboConn1Sel.SelectedIndex, trkBarCalConn1.Value, lvl / ampScale);
                 if (cmboConn1Sel.SelectedIndex == 5)
                 {
-                    txtLvlConn1.Text = (ampScale == 1) ? txtBoxCon1MvLvl.Text : (Convert.ToInt32(txtBoxCon1MvLvl.Text) / ampScale).ToString();
+                    txtLvlConn1.Text = (ampScale == 1) ? txtBoxCon1MvLvl.Text : (lvl / ampScale).ToString();
                 }
             }
         }
@@ -544,9 +546,11 @@ namespace sqtMain
             }
             else
             {
-                UpdateConnTestLevel(calConn, cmboConn2Sel.SelectedIndex, trkBarCalConn2.Value, Convert.ToInt32(txtBoxCon2MvLvl.Text) / ampScale);
+                int lvl;
+                if (!int.TryParse(txtBoxCon2MvLvl.Text, out lvl)) return;
+                UpdateConnTestLevel(calConn, cmboConn2Sel.SelectedIndex, trkBarCalConn2.Value, lvl / ampScale);
                 if (cmboConn2Sel.SelectedIndex == 5)
-                    txtLvlConn2.Text = (ampScale == 1) ? txtBoxCon2MvLvl.Text : (Convert.ToInt32(txtBoxCon2MvLvl.Text) / ampScale).ToString();
+                    txtLvlConn2.Text = (ampScale == 1) ? txtBoxCon2MvLvl.Text : (lvl / ampScale).ToString();
             }
         }
 
@@ -560,9 +564,11 @@ namespace sqtMain
             }
             else
             {
-                UpdateConnTestLevel(calConn, cmboConn3Sel.SelectedIndex, trkBarCalConn3.Value, Convert.ToInt32(txtBoxCon3MvLvl.Text) / ampScale);
+                int lvl;
+                if (!int.TryParse(txtBoxCon3MvLvl.Text, out lvl)) return;
+                UpdateConnTestLevel(calConn, cmboConn3Sel.SelectedIndex, trkBarCalConn3.Value, lvl / ampScale);
                 if (cmboConn3Sel.SelectedIndex == 5)
-                    txtLvlConn3.Text = (ampScale == 1) ? txtBoxCon3MvLvl.Text : (Convert.ToInt32(txtBoxCon3MvLvl.Text) / ampScale).ToString();
+                    txtLvlConn3.Text = (ampScale == 1) ? txtBoxCon3MvLvl.Text : (lvl / ampScale).ToString();
             }
         }
 
@@ -738,7 +744,8 @@ namespace sqtMain
             int maxLvl = 772;
             if (txtBoxCon1MvLvl.Text != "")
             {
-                if (Convert.ToInt32(txtBoxCon1MvLvl.Text) > ampScale * maxLvl)
+                int lvl;
+                if (int.TryParse(txtBoxCon1MvLvl.Text, out lvl) && lvl > ampScale * maxLvl)
                     txtBoxCon1MvLvl.Text = (ampScale * maxLvl).ToString();
             }
             else
@@ -750,7 +757,8 @@ namespace sqtMain
             int maxLvl = 772;
             if (txtBoxCon2MvLvl.Text != "")
             {
-                if (Convert.ToInt32(txtBoxCon2MvLvl.Text) > ampScale * maxLvl)
+                int lvl;
+                if (int.TryParse(txtBoxCon2MvLvl.Text, out lvl) && lvl > ampScale * maxLvl)
                     txtBoxCon2MvLvl.Text = (ampScale * maxLvl).ToString();
             }
             else
@@ -763,7 +771,8 @@ namespace sqtMain
             int maxLvl = 772;
             if (txtBoxCon3MvLvl.Text != "")
             {
-                if (Convert.ToInt32(txtBoxCon3MvLvl.Text) > ampScale * maxLvl)
+                int lvl;
+                if (int.TryParse(txtBoxCon3MvLvl.Text, out lvl) && lvl > ampScale * maxLvl)
                     txtBoxCon3MvLvl.Text = (ampScale * maxLvl).ToString();
             }
             else
@@ -783,6 +792,9 @@ namespace sqtMain
                 {
                     TestToneOutOfRange();
                     m_ToneCntTestBusy = false;
+                    if ((bSpdUpDwn.Value + spdNoAckUpDwn.Value + spdWAckUpDwn.Value) <= MAX_TONE_CNT)
+                        for (int i = 0; i < m_PortsToTest; i++)
+                            cfgData.TonesBeforeSpeed(i, (int)bSpdUpDwn.Value);
                 }
             }
             else
@@ -798,6 +810,9 @@ namespace sqtMain
                 {
                     TestToneOutOfRange();
                     m_ToneCntTestBusy = false;
+                    if ((bSpdUpDwn.Value + spdNoAckUpDwn.Value + spdWAckUpDwn.Value) <= MAX_TONE_CNT)
+                        for (int i = 0; i < m_PortsToTest; i++)
+                            cfgData.TonesSpeedNoAck(i, (int)spdNoAckUpDwn.Value);
                 }
             }
             else
