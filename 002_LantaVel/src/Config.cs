@@ -661,7 +661,7 @@ namespace LantaVel
 				bool phyOne = (doAll == true || phyNum == 0) ? true : false;
 				bool phyTwo = (doAll == true || phyNum == 1) ? true : false;
 
-				for(int ii=0; ii<indxTo; ii++)
+				for(int ii = doAll ? 0 : connNum - 1; ii<indxTo; ii++)
 				{
 					int fFirstSelVal = doAll == true ? 0 : calItem;
 					int maxSelectOption = doAll == true ? 6 : calItem+1;
@@ -723,12 +723,12 @@ namespace LantaVel
 			int cardPhy1 = 0, cardPhy2 = 0;
 			int fFirstSelVal = 0, maxSelectOption = 0;
  
-			for(indxLo=1; indxLo<=indxTo; indxLo++)
+			for(indxLo = doAll ? 1 : connNum; indxLo<=indxTo; indxLo++)
 			{
-				indPt = 5;			// eeMem location of the first calibration level
 				rdac_reg = 2;		// rdac register 2 transmit level control
 				fFirstSelVal = (doAll == true) ? 0 : calItem;
 				maxSelectOption = (doAll == true) ? 6 : calItem+1;
+				indPt = (fFirstSelVal == 5) ? 1 : 5 + 2 * fFirstSelVal;	// eeMem location of the first calibration level to reset
 
 				switch(indxLo)
 				{
