@@ -133,8 +133,7 @@ namespace LantaVel
             Int32 variable4 = 0;
             Int32 variable3 = 0;
             Int32 ret = 0;
-            // The interpolation always reads row 0 of voutLvl, whatever phyNum is; only the clamp
-            // below uses phyNum.
+            // The interpolation reads the row of voutLvl for phyNum, as does the clamp below.
             if ((rdacVal != null) && (Lvl <= 240))
             {
                 // A request below the level at the top step is raised to that level before
@@ -143,7 +142,7 @@ namespace LantaVel
                 {
                     Lvl = rdacVal[phyNum, MAX_RDAC_VAL];
                 }
-                Int32 row = 0;
+                Int32 row = phyNum;
                 Int32 column = 3;
                 // The two VoutLevel values are added and halved as integers before widening, so a
                 // half is dropped: (301 + 240) / 2 gives 270.
@@ -159,7 +158,7 @@ namespace LantaVel
                 // change per step. Example: 300 and 240 give 1.0; Lvl 270 anchors at 250, delta
                 // -30, so the result is 250 - 30 = 220.
                 double lvlDelta = (double)(VoutLevel(row, column) - VoutLevel(row, column + 1)) / 60.0;
-                double rdacDelta = delta / lvlDelta;
+                double rdacDelta = (lvlDelta != 0.0) ? delta / lvlDelta : 0.0;
                 // The cast truncates toward zero. The result is capped at 255 but has no lower
                 // bound. On this path Lvl is not rewritten to the level of the chosen step.
                 ret = calCol2 + (Int32)rdacDelta;

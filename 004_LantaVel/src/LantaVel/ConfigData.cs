@@ -163,10 +163,10 @@ namespace LantaVel
 				// Use some sorta slope stuph to come up with a decent
 				// rdac value given certain output level
 					
-				int xx = 0;
+				int xx = phyNum;
 				int m = 3;
-				// The estimate uses only row 0 of voutLvl, whatever phyNum is passed. s is the
-				// midpoint of calibration points 3 and 4.
+				// The estimate uses the row of voutLvl for phyNum. s is the midpoint of
+				// calibration points 3 and 4.
 				double s = (VoutLevel(xx,m) + VoutLevel(xx,m+1))/2;
 
 				// Levels above the midpoint anchor on point 3 with base 190. Other levels anchor
