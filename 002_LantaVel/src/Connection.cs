@@ -250,9 +250,9 @@ namespace LantaVel
         public int TestPort
         {
             get { return m_testPort; }
-            // The setter passes the value to ConfigConnection as given, even though TestPort holds
-            // 0-based values.
-            set { m_testPort = value; ConfigConnection(value);  }
+            // The setter passes the value to ConfigConnection as a 1-based number, since TestPort
+            // holds 0-based values.
+            set { m_testPort = value; ConfigConnection(value + 1);  }
         }
 
         public string TxLabel
@@ -387,6 +387,8 @@ namespace LantaVel
             m_ICTconnected = true;
             m_lastCntA     = 0;
             m_lastCntB     = 0;
+            m_rawCntA      = 0;
+            m_rawCntB      = 0;
 
             // 9.18.13 - make sure test knows which pair is being run
             m_connToTest = connToTest;
@@ -551,25 +553,27 @@ namespace LantaVel
                 TestPortErrs(out errCntA, out errCntB);
 
                 // 10.15.13 - keep track of error counts
-                if (errCntA > m_lastCntA)
+                if (errCntA > m_rawCntA)
                 {
-                    cnt        = (errCntA - m_lastCntA);
+                    cnt        = (errCntA - m_rawCntA);
                     m_lastCntA += cnt;
                 }
-                else if (errCntA != m_lastCntA)
+                else if (errCntA != m_rawCntA)
                 {
                     m_lastCntA += errCntA;
                 }
+                m_rawCntA = errCntA;
 
-                if (errCntB > m_lastCntB)
+                if (errCntB > m_rawCntB)
                 {
-                    cnt = (errCntB - m_lastCntB);
+                    cnt = (errCntB - m_rawCntB);
                     m_lastCntB += cnt;
                 }
-                else if (errCntB != m_lastCntB)
+                else if (errCntB != m_rawCntB)
                 {
                     m_lastCntB += errCntB;
                 }
+                m_rawCntB = errCntB;
 
                 // save it for return
                 m_totalErrCnt = m_lastCntA + m_lastCntB;
@@ -631,9 +635,9 @@ namespace LantaVel
                 // operate at max rdac in order to get the unit to retry mode
                 SelectOutPutLevel(OUT_LVL.MAX_LVL);
 
-                // The loop stops as soon as either side reports Rx ok. The other side is then
-                // checked through TestConnected below.
-                while ((!rcraA && !rcraB) && retry-- > 0)
+                // The loop retries until both sides report Rx ok or the retries run out. The
+                // link state is then checked through TestConnected below.
+                while ((!rcraA || !rcraB) && retry-- > 0)
                 {
                     // enable the selected port, test is this port connected
                     EnablePorts();
@@ -650,7 +654,7 @@ namespace LantaVel
                     rcraA = false;
                     rcraB = false;
                     retry = (int)(RETRY_COUNT.RETRY7);
-                    while ((!rcraA && !rcraB) && retry-- > 0)
+                    while ((!rcraA || !rcraB) && retry-- > 0)
                     {
                         TestConnected(out rcraA, out rcraB);
 
@@ -1137,6 +1141,8 @@ namespace LantaVel
             m_totalErrCnt = ERROR_CNT_DFLT;
             m_lastCntA    = 0;
             m_lastCntB    = 0;
+            m_rawCntA     = 0;
+            m_rawCntB     = 0;
             m_testFail    = false;
 
             // get the lower/upper error count on both cards A and B
@@ -1360,6 +1366,8 @@ namespace LantaVel
         private int m_totalRstCnt   = 0;
         private int m_lastCntA      = 0;
         private int m_lastCntB      = 0;
+        private int m_rawCntA       = 0;
+        private int m_rawCntB       = 0;
 
         // NC - network connection control
         private int m_connToTest    = 0;

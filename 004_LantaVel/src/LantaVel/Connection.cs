@@ -101,6 +101,8 @@ namespace LantaVel
         private int m_totalRstCnt;
         private int m_lastCntA;
         private int m_lastCntB;
+        private int m_rawCntA;
+        private int m_rawCntB;
         private int m_connToTest;
         private int m_testPort;
         private TEST_STAGE m_ConnStage;
@@ -169,6 +171,8 @@ namespace LantaVel
 
             m_lastCntA = 0;
             m_lastCntB = 0;
+            m_rawCntA = 0;
+            m_rawCntB = 0;
 
             m_connToTest = 0;
 
@@ -311,12 +315,12 @@ namespace LantaVel
         public int TestPort
         {
             get { return m_testPort; }
-            // The value is stored unchanged and also used as a connection number for the card
-            // mapping, so only 1..3 remaps the cards.
+            // The value is 0-based, as the getter returns it; the card mapping takes the 1-based
+            // connection number.
             set
             {
                 m_testPort = value;
-                ConfigConnection(value);
+                ConfigConnection(value + 1);
             }
         }
         public string TxLabel
@@ -430,6 +434,8 @@ namespace LantaVel
             m_ICTconnected = true;
             m_lastCntA = 0;
             m_lastCntB = 0;
+            m_rawCntA = 0;
+            m_rawCntB = 0;
             m_connToTest = connToTest;
             m_isTransmit = false;
 
@@ -595,27 +601,29 @@ namespace LantaVel
             {
                 TestPortErrs(out portErrCntA, out portErrCntB);
 
-                if (portErrCntA > m_lastCntA)
+                if (portErrCntA > m_rawCntA)
                 {
-                    accumErr = portErrCntA - m_lastCntA;    // new errors for this time sample
+                    accumErr = portErrCntA - m_rawCntA;     // new errors for this time sample
                     m_lastCntA += accumErr;                 // add the new ones, 
                 }
-                else if (portErrCntA == m_lastCntA)
+                else if (portErrCntA == m_rawCntA)
                 {
                 }
                 else
                     m_lastCntA += portErrCntA;
+                m_rawCntA = portErrCntA;
 
-                if (portErrCntB > m_lastCntB)
+                if (portErrCntB > m_rawCntB)
                 {
-                    accumErr = portErrCntB - m_lastCntB;
+                    accumErr = portErrCntB - m_rawCntB;
                     m_lastCntB += accumErr;
                 }
-                else if (portErrCntB == m_lastCntB)
+                else if (portErrCntB == m_rawCntB)
                 {
                 }
                 else
                     m_lastCntB += portErrCntB;
+                m_rawCntB = portErrCntB;
                 // each time back to zero update count in case the 
                 // tx is from a different connection
 
@@ -677,9 +685,9 @@ namespace LantaVel
                 // restored before returning.
                 SelectOutPutLevel(OUT_LVL.MAX_LVL);
 
-                // Stops as soon as either side passes, not both, and after at most 7 rounds, each
-                // re-enabling the ports with about 1.1 s of delay.
-                while ((!rcA && !rcB) && retryCnt-- > 0)
+                // Stops when both sides pass, or after at most 7 rounds, each re-enabling the
+                // ports with about 1.1 s of delay.
+                while ((!rcA || !rcB) && retryCnt-- > 0)
                 {
                     EnablePorts();
                     TestRxOk(out rcA, out rcB);
@@ -691,7 +699,7 @@ namespace LantaVel
                     rcA = false;
                     rcB = false;
                     retryCnt = (int)RETRY_COUNT.RETRY7;
-                    while ((!rcA && !rcB) && retryCnt-- > 0)
+                    while ((!rcA || !rcB) && retryCnt-- > 0)
                     {
                         TestConnected(out rcA, out rcB);
                         if (!testA) rcA = true;
@@ -785,7 +793,7 @@ namespace LantaVel
                 {
                     rcA = false;
                     rcB = false;
-                    while ((!rcA && !rcB) && retryCnt-- > 0)
+                    while ((!rcA || !rcB) && retryCnt-- > 0)
                     {
                         TestRxOk(out rcA, out rcB);     // but if we don't have connection initial state will fail
                         if (!testA) rcA = true;
@@ -796,7 +804,7 @@ namespace LantaVel
                         rcA = false;
                         rcB = false;
                         retryCnt = (int)RETRY_COUNT.RETRY7;
-                        while ((!rcA && !rcB) && retryCnt-- > 0)
+                        while ((!rcA || !rcB) && retryCnt-- > 0)
                         {
                             TestConnected(out rcA, out rcB);
                             if (!testA) rcA = true;
@@ -1116,6 +1124,8 @@ namespace LantaVel
             m_totalErrCnt = 0;
             m_lastCntA = 0;
             m_lastCntB = 0;
+            m_rawCntA = 0;
+            m_rawCntB = 0;
 
             m_testFail = false;
 
