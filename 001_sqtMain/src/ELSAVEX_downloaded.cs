@@ -728,9 +728,8 @@ namespace sqtMain
 		private void txtMargin_TextChanged(object sender, EventArgs e)
 		{
 			int nMargin = 0;
-			if (txtMargin.Text != "")
+			if (txtMargin.Text != "" && int.TryParse(txtMargin.Text, out nMargin))
 			{
-				nMargin = Convert.ToInt32(txtMargin.Text);
 				// Check for illegal value for the text box
 				if (nMargin > 100)
 				{

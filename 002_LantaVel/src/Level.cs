@@ -347,6 +347,7 @@ namespace LantaVel
 					else if (m_rcvChkPort2)
 					{
 						connection1.ConfigurePortConnections(1, 3, 2);
+						connection3.ConfigurePortConnections(3, 1, 2);
 						m_currentConn = connection1;
 					}
 					break;
@@ -370,13 +371,13 @@ namespace LantaVel
 					if (m_rcvChkAllPorts || m_rcvChkPort1)
 					{
 						connection3.ConfigurePortConnections(3, 2, 1);
-						connection1.ConfigurePortConnections(1, 2, 3);
+						connection2.ConfigurePortConnections(2, 3, 1);
 						m_currentConn = connection3;
 					}
 					else if (m_rcvChkPort0)
 					{
 						connection3.ConfigurePortConnections(3, 1, 2);
-						connection2.ConfigurePortConnections(2, 3, 1);
+						connection1.ConfigurePortConnections(1, 3, 2);
 						m_currentConn = connection3;
 					}
 					break;
@@ -1154,8 +1155,11 @@ namespace LantaVel
 			int idx;
 			double volLevel;
 			// The margin box holds a whole percent, so 10 becomes 0.10 and a 300 mV low-pass level
-			// becomes 330 mV. Empty or non-numeric text throws here on the worker thread.
-			double margin = Convert.ToDouble(testLvlMargin.Text)/100.0;
+			// becomes 330 mV. Empty or non-numeric text counts as 0%.
+			double margin;
+			if (!double.TryParse(testLvlMargin.Text, out margin))
+				margin = 0;
+			margin = margin/100.0;
 			volLevel = m_currentConn.configData.RdacVal(0, card1LowPassData);
 			volLevel = volLevel + volLevel * margin;
 			// RdacVal(card, 0) is used as the ceiling. A margined level above it cannot be
@@ -1435,7 +1439,7 @@ namespace LantaVel
 			// Set The RDAC's
 			SetRDAC(Level.SELECT.CARD_A, card1LowPassTone);
 			if (m_doBiDirectional == true)
-				SetRDAC(Level.SELECT.CARD_B, card1LowPassTone);
+				SetRDAC(Level.SELECT.CARD_B, card2LowPassTone);
 			UpdateControlToneLvl();
 		}
 
@@ -1603,7 +1607,7 @@ namespace LantaVel
 			// Set The RDAC's
 			SetRDAC(Level.SELECT.CARD_A, card1LowPassData);
 			if (m_doBiDirectional == true)
-				SetRDAC(Level.SELECT.CARD_B, card1LowPassData);
+				SetRDAC(Level.SELECT.CARD_B, card2LowPassData);
 			UpdateControlDataLvl();
 		}
 
@@ -1711,8 +1715,8 @@ namespace LantaVel
 
 			// An empty box counts as 0%. Values above 100 are capped at 100, which also rewrites
 			// the text and fires this handler again.
-			if (testLvlMargin.Text != "")
-				value = Convert.ToInt32(testLvlMargin.Text);
+			if (testLvlMargin.Text != "" && !int.TryParse(testLvlMargin.Text, out value))
+				return;
 
 			if (value > Level.START_LEVEL)
 			{
