@@ -263,7 +263,7 @@ namespace VPSILib
                     if (SQTDevCnt > 0 && _VpStatus == QPVpLib.QPSdk.VP_STATUS.QPVPLIB_SUCCESS_STATUS) break;
                 }
 
-                if (_AdapterIndex > 0) _AdapterIndex--;
+                if (_AdapterIndex >= _AdapterCount) _AdapterIndex--;
 
                 if (SQTDevCnt > 0 && _VpStatus == QPVpLib.QPSdk.VP_STATUS.QPVPLIB_SUCCESS_STATUS)
                 {
@@ -1798,7 +1798,7 @@ namespace VPSILib
                     }
 
                     // The index is adjusted after the search, in the same way as TestForSQT.
-                    if (_AdapterIndex > 0) _AdapterIndex--;
+                    if (_AdapterIndex >= _AdapterCount) _AdapterIndex--;
 
                     if (SSIBDevCnt > 0 && _VpStatus == QPVpLib.QPSdk.VP_STATUS.QPVPLIB_SUCCESS_STATUS)
                     {
@@ -1852,7 +1852,7 @@ namespace VPSILib
                         // C1394GetAdapters filled, starting at the offset computed from
                         // _AdapterIndex.
                         for (int i = 0; i < Adapter.Length; i++)
-                            Adapter[i] = Adapters[(Int32)this._AdapterIndex * MAX_ADAPTERS + i];
+                            Adapter[i] = Adapters[(Int32)this._AdapterIndex * Adapter.Length + i];
 
                         STATUS_1394 = C1394OpenAdapter(Adapter, ClientAdapterHandle, ref pC1394AdapterHandle);
                         // Success is judged by a non-zero handle, not by the open call's return
@@ -2720,7 +2720,7 @@ namespace VPSILib
                                                 _rdRESPBuff
                                                 );
                 }
-                return true;
+                return (0 == STATUS_1394);
             }
 
             public SPEED_CODE SpeedCode
@@ -2783,8 +2783,8 @@ namespace VPSILib
                         UInt32[] SelfId = new UInt32[2];
                         for (int j = 0; j < 12; j += 2)
                         {
-                            SelfId[0] = BitConverter.ToUInt32(SelfIdPktBuffer, j);
-                            SelfId[1] = BitConverter.ToUInt32(SelfIdPktBuffer, j + 1);
+                            SelfId[0] = BitConverter.ToUInt32(SelfIdPktBuffer, j * 4);
+                            SelfId[1] = BitConverter.ToUInt32(SelfIdPktBuffer, (j + 1) * 4);
 
                             if (C1394GetPhyPacketType(SelfId) == (UInt32)C1394_PHY_PACKET_TYPE.PhyPacketSelfID0)
                             {
