@@ -17,6 +17,7 @@ namespace LantaVel
     {
         private static Microsoft.Office.Interop.Excel.Application xlApp;
         private static Microsoft.Office.Interop.Excel.Workbook xlWbk;
+        private static int instanceCount;
 
         public void MessageBoxShow(string s1)
         {
@@ -32,6 +33,7 @@ namespace LantaVel
 
         public REPchannel ()
         {
+            System.Threading.Interlocked.Increment(ref instanceCount);
             MessageBoxShow("step rep0");
             try
             {
@@ -52,6 +54,8 @@ namespace LantaVel
         /// </summary>
         ~REPchannel()
         {
+            if (System.Threading.Interlocked.Decrement(ref instanceCount) > 0)
+                return;
             if (xlWbk != null)
             {
                 try
@@ -278,6 +282,7 @@ namespace LantaVel
                             else arrayData[index, 0] = arrayText[index];
                         }
                         dataRange.set_Value(Type.Missing, arrayData);
+                        return (true);
                     }
                     else
                     {
@@ -313,8 +318,8 @@ namespace LantaVel
             {
                 {
                     workSheet = (Microsoft.Office.Interop.Excel.Worksheet)xlWbk.Worksheets[sheet];
-                    // Only rangeStart is used here, and rangeEnd is not read.
-                    dataRange = workSheet.Range[rangeStart, Type.Missing];
+                    // The range runs from rangeStart to rangeEnd.
+                    dataRange = workSheet.Range[rangeStart, rangeEnd];
                     if (item.GetType().IsArray)
                     {
                         arrayText = (int[])item;
@@ -329,6 +334,7 @@ namespace LantaVel
                             else arrayData[index, 0] = arrayText[index];
                         }
                         dataRange.set_Value(Type.Missing, arrayData);
+                        return (true);
                     }
                     else
                     {
@@ -507,7 +513,7 @@ namespace LantaVel
 		            if ( loc.IndexOf(",") > 0)
 		            {
 						parsedLocation = loc.Split(',');
-						text = workSheet.Cells[Convert.ToInt32(parsedLocation[0]), Convert.ToInt32(parsedLocation[1])].ToString();
+						text = ((Microsoft.Office.Interop.Excel.Range)workSheet.Cells[Convert.ToInt32(parsedLocation[0]), Convert.ToInt32(parsedLocation[1])]).Value2;
 		            }
 		            else
 		            {
@@ -541,8 +547,15 @@ namespace LantaVel
         {
 	        if (xlApp == null)
 	        {
-		        MessageBox.Show("xlApp is Null");
-		        return (false);
+		        try
+		        {
+			        xlApp = new Microsoft.Office.Interop.Excel.Application();
+		        }
+		        catch
+		        {
+			        MessageBox.Show("xlApp is Null");
+			        return (false);
+		        }
 	        }
 
 			if (xlApp != null)
@@ -653,6 +666,8 @@ namespace LantaVel
                 xlApp.Quit();
                 Marshal.ReleaseComObject(xlWbk);
                 xlWbk = null;
+                Marshal.ReleaseComObject(xlApp);
+                xlApp = null;
                 return (true);
             }
             catch
@@ -675,6 +690,10 @@ namespace LantaVel
                 // while it is loaded.
                 xlWbk.Close(Type.Missing, Type.Missing, Type.Missing);
                 xlApp.Quit();
+                Marshal.ReleaseComObject(xlWbk);
+                xlWbk = null;
+                Marshal.ReleaseComObject(xlApp);
+                xlApp = null;
                 File.Delete (fName);
                 return (true);
             }
