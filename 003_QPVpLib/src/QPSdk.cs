@@ -146,9 +146,10 @@ namespace QPVpLib
         {
             // The wrapper delegate is kept in a static field because the native side holds only a
             // function pointer. Without a managed reference the garbage collector could reclaim
-            // the delegate while the SDK still calls through that pointer. Each call replaces the
-            // field, so the most recent delegate is the one kept alive.
-            _myCallback = new fVpPktNotifyCallBack(myPktNotifyCallBack);
+            // the delegate while the SDK still calls through that pointer. The wrapper is created
+            // once and shared by every connection, so no registered pointer loses its delegate.
+            if (_myCallback == null)
+                _myCallback = new fVpPktNotifyCallBack(myPktNotifyCallBack);
             // The external callback is stored before the native connection is opened. A packet
             // that arrives as soon as VPOpenConnectionCallback registers the wrapper then already
             // has a target. One static slot serves every connection, so the last caller's callback
