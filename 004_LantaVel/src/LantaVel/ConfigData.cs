@@ -181,7 +181,7 @@ namespace LantaVel
 
 				double slope = ( (double)VoutLevel(xx,m) - (double)VoutLevel(xx,m+1) ) / 60.0;
 
-				double Idunno = run / slope;
+				double Idunno = (slope != 0.0) ? run / slope : 0.0;
 
 				// Worked example: with points 3 and 4 at 200 and 170, slope is 0.5. For Lvl 190, s
 				// is 185, so point 3 and base 190 are used. run is 10, giving 190 + 20 = 210. Only
