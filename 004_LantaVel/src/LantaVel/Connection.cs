@@ -444,6 +444,8 @@ namespace LantaVel
             {
                 // do the test port connections
                 EnablePorts();
+                rcA = false;
+                rcB = false;
 
                 // Loops until both cards report rx_ok or 7 attempts are used; the counter is
                 // stopped as soon as both report it.
