@@ -12,8 +12,8 @@ namespace LantaVel
 	/// </summary>
 	public class REPchannel
 	{
-		private static Excel.Application		xlApp;
-		private static Excel.Workbook			xlWbk;
+		private Excel.Application		xlApp;
+		private Excel.Workbook			xlWbk;
 		/// <summary>
 		/// Configure output data for Excel BER spreadsheet
 		/// </summary>
@@ -42,7 +42,7 @@ namespace LantaVel
 		/// </summary>
 		public REPchannel()
 		{
-			MessageBoxShow("step rep0");
+			System.Diagnostics.Debug.WriteLine("step rep0");
 			try
 			{
 				xlApp	= new Excel.ApplicationClass();
@@ -51,7 +51,7 @@ namespace LantaVel
 			{	// invalid name
 				MessageBox.Show(ex.Message, "Error initializing Report Channel");
 			}
-			MessageBoxShow("step rep1");
+			System.Diagnostics.Debug.WriteLine("step rep1");
 		}	// ctor
 
 		// Destructor
@@ -312,6 +312,7 @@ namespace LantaVel
 					{
 						xlCell.Value2 = item.ToString();
 					}
+					return true;
 					
 				}	// spreadsheet exists
 				catch			
@@ -350,7 +351,7 @@ namespace LantaVel
 				try 
 				{
 					Excel.Worksheet xlWkSht = (Excel.Worksheet)xlWbk.Worksheets[sheet];
-					Excel.Range xlCell = xlWkSht.get_Range(rangeStart, Type.Missing);
+					Excel.Range xlCell = xlWkSht.get_Range(rangeStart, rangeEnd);
 
 					if (item.GetType().IsArray)
 					{	// handle arrays bias horizontal
@@ -375,6 +376,7 @@ namespace LantaVel
 					{
 						xlCell.Value2 = item.ToString();
 					}
+					return true;
 					
 				}	// spreadsheet exists
 				catch			
@@ -597,9 +599,16 @@ namespace LantaVel
 
 				if (xlApp == null) 
 				{
-					System.Windows.Forms.MessageBox.Show("xlApp is Null");
+					try
+					{
+						xlApp = new Excel.ApplicationClass();
+					}
+					catch
+					{
+						System.Windows.Forms.MessageBox.Show("xlApp is Null");
+					}
 				}
-				else if (xlApp != null) 
+				if (xlApp != null) 
 				{
 					try 
 					{
@@ -726,6 +735,8 @@ namespace LantaVel
 					xlApp.Quit();
 					Marshal.ReleaseComObject(xlWbk);
 					xlWbk = null;
+					Marshal.ReleaseComObject(xlApp);
+					xlApp = null;
 					return true;
 				}
 				catch 
@@ -755,6 +766,10 @@ namespace LantaVel
 					xlWbk.Close(Type.Missing, Type.Missing, Type.Missing);
 					xlApp.Quit();
 					File.Delete(fileName);
+					Marshal.ReleaseComObject(xlWbk);
+					xlWbk = null;
+					Marshal.ReleaseComObject(xlApp);
+					xlApp = null;
 					return true;
 				}
 				catch 

@@ -1476,7 +1476,7 @@ namespace LantaVel
             {
                 retVal = true;
             }
-            this.qSQT.repRx.view(true);
+            this.qSQT.repTx.view(true);
             return retVal;
         }
 
