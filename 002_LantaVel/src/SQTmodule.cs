@@ -1434,7 +1434,7 @@ namespace LantaVel
                     Thread.Sleep(6000);
 
                     // here a test for failure to trigger, maybe loop goTone
-                    strEvents = this.qSQT.viChannel.Exec(Convert.ToString(this.qSQT.repTx.peek(ScopeModel, "triggered")));
+                    strEvents = this.qSQT.viChannel.Exec(Convert.ToString(this.qSQT.repTx.peek(ScopeModel, "triggered")))?.TrimEnd();
                 }
                 this.goTone();
             }
@@ -1483,7 +1483,7 @@ namespace LantaVel
                 {
                     if ((s2 = this.qSQT.viChannel.Exec(s1)) != null)
                     {
-                        if (s2.Length > 2 && s2[s2.Length - 1].Equals('\n'))        // check for returned arguments
+                        if (s2.Length > 1 && s2[s2.Length - 1].Equals('\n'))        // check for returned arguments
                             s2 = s2.Substring(0, s2.Length - 1);
                     }
                 }

@@ -36,7 +36,7 @@ namespace LantaVel
 			// again.
 			set
 			{
-				visaDebug = true;
+				visaDebug = value;
 			}
 		}
 

@@ -140,13 +140,13 @@ namespace LantaVel
         }
 
         /// <summary>
-        /// Any assignment turns visaDebug on, even false, and it cannot be turned off.
+        /// Sets visaDebug to the assigned value.
         /// </summary>
         public bool VirtualDevice
         {
             set
             {
-                this.visaDebug = true;
+                this.visaDebug = value;
             }
         }
 
@@ -1276,7 +1276,7 @@ namespace LantaVel
                 if (!this.visaDebug)
                 {
                     Thread.Sleep(0x1770);
-                    retVal = this.qSQT.viChannel.Exec(Convert.ToString(this.qSQT.repTx.peek(this.ScopeModel, "triggered")));
+                    retVal = this.qSQT.viChannel.Exec(Convert.ToString(this.qSQT.repTx.peek(this.ScopeModel, "triggered")))?.TrimEnd();
                 }
                 else
                 {
@@ -1328,9 +1328,8 @@ namespace LantaVel
             {
                 if (!this.visaDebug)
                 {
-                    // Only one trailing newline is removed, and only from replies longer than two
-                    // characters.
-                    if (((trigVal = this.qSQT.viChannel.Exec(cmd)) != null) && ((trigVal.Length > 2) && trigVal[trigVal.Length - 1].Equals('\n')))
+                    // Only one trailing newline is removed.
+                    if (((trigVal = this.qSQT.viChannel.Exec(cmd)) != null) && ((trigVal.Length > 1) && trigVal[trigVal.Length - 1].Equals('\n')))
                     {
                         trigVal = trigVal.Substring(0, trigVal.Length - 1);
                     }

@@ -36,7 +36,7 @@ namespace LantaVel
 		{
 			set
 			{				
-				visaDebug = true;
+				visaDebug = value;
 			}
 		}
 		public bool isAssigned
