@@ -109,12 +109,12 @@ public event DeviceChangeEventHandler NotifyDeviceChange;
                 parent.Text = rcMgr.GetString("MsgSSIBConnect");
                 // The connect is tried only when not already in mode A and a device is found. The
                 // result becomes the new mode flag.
-                if ((sit.SSIBmodeA == false) && qpSQT.SSIBCtrl.Find_SSIB())
+                if (sit != null && (sit.SSIBmodeA == false) && qpSQT.SSIBCtrl.Find_SSIB())
                     sit.SSIBmodeA = qpSQT.SSIBCtrl.SSIB_Connect();
             }
             else MessageBox.Show(rcMgr.GetString("MsgSSIBActivationFail"), "SSIB Interface", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             // When initialisation fails this still returns the current mode flag, not false.
-            return sit.SSIBmodeA;
+            return sit != null && sit.SSIBmodeA;
         }
 
         public Boolean TestForSQT()
@@ -303,7 +303,7 @@ public event DeviceChangeEventHandler NotifyDeviceChange;
         {
             get
             {
-                return sit.SSIBmodeA;
+                return sit != null && sit.SSIBmodeA;
             }
         }
 

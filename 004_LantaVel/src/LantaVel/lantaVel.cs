@@ -89,8 +89,7 @@ namespace LantaVel
 					MessageBox.Show(rcMgr.GetString("MsgRepChInitFail"));
 				}
 				// sit is created only when both the VISA channel and the TX report channel exist.
-				// SSibConnect and SSibActive read sit without a check, so they need this to have
-				// happened.
+				// SSibConnect and SSibActive report false while sit is absent.
 				if (viChannel != null && repTx != null)
 				{
 					sit = new SQTmodule(this);
@@ -122,13 +121,13 @@ namespace LantaVel
 			{	// SSIB initiailzed
 				parent.Text = rcMgr.GetString("MsgSSIBConnect");
 				// Find SSIB module
-				if (!sit.SSIBmodeA && qpSQT.SSIBCtrl.Find_SSIB())
+				if (sit != null && !sit.SSIBmodeA && qpSQT.SSIBCtrl.Find_SSIB())
 					sit.SSIBmodeA = qpSQT.SSIBCtrl.SSIB_Connect();
 			}
 			else
 				MessageBox.Show(rcMgr.GetString("MsgSSIBActivationFail"), "SSIB Interface",
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
-			return sit.SSIBmodeA;
+			return sit != null && sit.SSIBmodeA;
 		}	// SSibConnect
 
 		/// <summary>
@@ -363,7 +362,7 @@ namespace LantaVel
 		/// </summary>
 		public bool SSibActive
 		{
-			get { return sit.SSIBmodeA; }
+			get { return sit != null && sit.SSIBmodeA; }
 		}	// SSibActive
 
 		/// <summary>
