@@ -448,7 +448,7 @@ namespace VPSILib
                         if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                             break;
                     }
-                    if (_AdapterIndex > 0)
+                    if (_AdapterIndex >= _AdapterCount)
                         _AdapterIndex--;
 
                     if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
@@ -495,7 +495,7 @@ namespace VPSILib
                         // Copies 8 GUID bytes for the selected adapter out of the enumeration
                         // buffer.
                         for (int i = 0; i < adapterGuid.Length; i++)
-                            adapterGuid[i] = adapterGuids[_AdapterIndex * 4 + i];
+                            adapterGuid[i] = adapterGuids[_AdapterIndex * 8 + i];
 
                         STATUS_1394 = C1394OpenAdapter(adapterGuid, clientHandle, ref adapterHandle);
                         // Success is judged by the returned handle, not by the status from
@@ -1131,7 +1131,7 @@ namespace VPSILib
                                                      RES_NUM_BYTES,
                                                      _rdRESPBuff);
                 }
-                return true;
+                return (STATUS_1394 == 0);
             }
 
             public bool SuspendPort(byte nodeId, byte port)
