@@ -193,9 +193,8 @@ namespace VPSILib
                     if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
                         break;
                 }
-                // The decrement runs whenever the index is above zero, whether or not the loop
-                // broke early.
-                if (_AdapterIndex > 0)
+                // The decrement runs only when no adapter matched, keeping the index in range.
+                if (_AdapterIndex >= _AdapterCount)
                     _AdapterIndex--;
 
                 if (devCnt > 0 && _VpStatus == QPSdk.VP_STATUS.STATUS_SUCCESS)
