@@ -43,6 +43,15 @@ namespace SqtTests
             Assert.Equal(240, data.FindRdacValue(0, ref level));
             level = 100;                          // far below: clamped to 255
             Assert.Equal(255, data.FindRdacValue(0, ref level));
+
+            data.VoutLevel(1, 3, 230);            // the second phy's own points: slope 1
+            data.VoutLevel(1, 4, 170);
+            level = 190;                          // below its midpoint 200: point 4, base 250
+            Assert.Equal(230, data.FindRdacValue(1, ref level));
+
+            data.VoutLevel(0, 4, 200);            // equal points (no slope): the base step
+            level = 190;
+            Assert.Equal(250, data.FindRdacValue(0, ref level));
         }
     }
 }

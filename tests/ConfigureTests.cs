@@ -61,6 +61,24 @@ namespace SqtTests
                     Assert.Equal(35, lowest);       // the highest of the bottom levels (800 - 3 * 255)
                     Assert.Equal(780, highest);     // the lowest of the top levels
                     Assert.Equal(780, cfg.MaxOutputLevel);
+
+                    // Resetting one level of connection 2 touches neither connection 1 nor the
+                    // EEPROM slots of the other levels (LOW is slot 11, MAX slot 5).
+                    VPSILib.VpLIB lib = form.qSQT.qpSQT;
+                    lib.SQT_WrtEEMem(2, 5, 33);
+                    lib.SQT_WrtEEMem(2, 11, 44);
+                    FormHelper.Field<ComboBox>(form, "cmboConn2Sel").SelectedIndex = 3;
+                    FormHelper.Call(form, "btnCon2Reset_Click", form, EventArgs.Empty);
+                    Assert.Equal(280, cfg.GetConnCfgData(LantaVel.CONN_NUM.CONN2).VoutLevel(0, 3));
+                    Assert.Equal(260, cfg.GetConnCfgData(LantaVel.CONN_NUM.CONN1).VoutLevel(0, 3));
+                    Assert.Equal(190, lib.SQT_RdEEMem(2, 11));
+                    Assert.Equal(33, lib.SQT_RdEEMem(2, 5));
+
+                    // A level typed that is not a number is not stored.
+                    FormHelper.Field<ComboBox>(form, "cmboConn1Sel").SelectedIndex = 3;
+                    FormHelper.Field<TextBox>(form, "txtBoxCon1MvLvl").Text = "x";
+                    FormHelper.Call(form, "btnCon1Set_Click", form, EventArgs.Empty);
+                    Assert.Equal(260, cfg.GetConnCfgData(LantaVel.CONN_NUM.CONN1).VoutLevel(0, 3));
                 }
                 finally
                 {

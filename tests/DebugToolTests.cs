@@ -124,6 +124,10 @@ namespace SqtTests
                     FormHelper.Call(form, "btnGetInfo_Click", form, EventArgs.Empty);
                     Assert.Equal("0", info.Items[0].SubItems[2].Text);
                     Assert.Equal("1", info.Items[0].SubItems[4].Text);
+                    FormHelper.Field<TextBox>(form, "txtPort").Text = "x";   // not a number: nothing is changed or read
+                    FormHelper.Call(form, "btnEnablePort_Click", form, EventArgs.Empty);
+                    FormHelper.Call(form, "btnGetInfo_Click", form, EventArgs.Empty);
+                    Assert.Equal("1", info.Items[0].SubItems[4].Text);
                     Assert.Equal(boxes, FormHelper.Boxes.Count);          // each re-check finds the frame: no "could not be activated"
                     Assert.True(form.SQTConnected);
                 }
