@@ -181,13 +181,13 @@ namespace LantaVel
 
 				double slope = ( (double)VoutLevel(xx,m) - (double)VoutLevel(xx,m+1) ) / 60.0;
 
-				double Idunno = (slope != 0.0) ? run / slope : 0.0;
+				double steps = (slope != 0.0) ? run / slope : 0.0;
 
 				// Worked example: with points 3 and 4 at 200 and 170, slope is 0.5. For Lvl 190, s
 				// is 185, so point 3 and base 190 are used. run is 10, giving 190 + 20 = 210. Only
 				// the upper bound is clamped, so a negative run can drive the result below 190.
-				val = D + (int) Idunno;
-				return (val <= 255) ? val : 255;
+				val = D + (int) steps;
+				return (val <= MAX_RDAC_VAL) ? val : MAX_RDAC_VAL;
 			}
 			else if ( rdacVal != null && Lvl <= rdacVal[phyNum,0] )
 			{
