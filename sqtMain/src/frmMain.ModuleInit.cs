@@ -567,11 +567,11 @@ namespace sqtMain
 				{
 					// PHY port registers 8 to 13, one a column group of the row.
 					rxenable = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 8);
-					rxstate = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 9);
+					rxstate = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, (int)QPSQTNAMESPACE.PHY_PORT_REG.P_SIZE);
 					txstate = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 10);
 					ctrl = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 11);
 					cr2x = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 12);
-					portCtrl = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 13);
+					portCtrl = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, (int)QPSQTNAMESPACE.PHY_PORT_REG.P_OPTIONS);
 
 					this.listView2.Items.Clear() ;
 					this.listView2.Items.Add(String.Format("{0:X2}", rxenable)) ;

@@ -495,7 +495,7 @@ namespace VPSILib
                         // Copies 8 GUID bytes for the selected adapter out of the enumeration
                         // buffer.
                         for (int i = 0; i < adapterGuid.Length; i++)
-                            adapterGuid[i] = adapterGuids[_AdapterIndex * 8 + i];
+                            adapterGuid[i] = adapterGuids[_AdapterIndex * adapterGuid.Length + i];
 
                         STATUS_1394 = C1394OpenAdapter(adapterGuid, clientHandle, ref adapterHandle);
                         // Success is judged by the returned handle, not by the status from
