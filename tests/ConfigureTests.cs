@@ -79,6 +79,8 @@ namespace SqtTests
                     FormHelper.Field<TextBox>(form, "txtBoxCon1MvLvl").Text = "x";
                     FormHelper.Call(form, "btnCon1Set_Click", form, EventArgs.Empty);
                     Assert.Equal(260, cfg.GetConnCfgData(LantaVel.CONN_NUM.CONN1).VoutLevel(0, 3));
+                    FormHelper.Call(form, "peakAmplitude_MouseUp", form, null);   // nor doubled by the amplitude mode
+                    Assert.Equal("x", FormHelper.Field<TextBox>(form, "txtBoxCon1MvLvl").Text);
                 }
                 finally
                 {

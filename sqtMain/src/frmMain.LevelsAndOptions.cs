@@ -94,12 +94,13 @@ namespace sqtMain
 		{
 			ampScale = 2;
             cfgData.setAmplitudeMode(ampScale);
-			// Each box must hold an integer or Convert.ToInt32 throws. The txtLvlConn boxes copy
-			// the doubled results.
-			txtBoxCon1MvLvl.Text = (Convert.ToInt32(txtBoxCon1MvLvl.Text) * 2).ToString();
-			txtBoxCon2MvLvl.Text = (Convert.ToInt32(txtBoxCon2MvLvl.Text) * 2).ToString();
-			txtBoxCon3MvLvl.Text = (Convert.ToInt32(txtBoxCon3MvLvl.Text) * 2).ToString();
-			txtBoxDfltLevel.Text = (Convert.ToInt32(txtBoxDfltLevel.Text) * 2).ToString();
+			// A box that holds no whole number is left as it is. The txtLvlConn boxes copy the
+			// doubled results.
+			int lvl;
+			if (int.TryParse(txtBoxCon1MvLvl.Text, out lvl)) txtBoxCon1MvLvl.Text = (lvl * 2).ToString();
+			if (int.TryParse(txtBoxCon2MvLvl.Text, out lvl)) txtBoxCon2MvLvl.Text = (lvl * 2).ToString();
+			if (int.TryParse(txtBoxCon3MvLvl.Text, out lvl)) txtBoxCon3MvLvl.Text = (lvl * 2).ToString();
+			if (int.TryParse(txtBoxDfltLevel.Text, out lvl)) txtBoxDfltLevel.Text = (lvl * 2).ToString();
 			txtLvlConn1.Text = txtBoxCon1MvLvl.Text;
 			txtLvlConn2.Text = txtBoxCon2MvLvl.Text;
 			txtLvlConn3.Text = txtBoxCon3MvLvl.Text;
@@ -114,10 +115,11 @@ namespace sqtMain
             cfgData.setAmplitudeMode(ampScale);
 			// Integer division truncates: 301 becomes 150, and switching back to peak then shows
 			// 300.
-			txtBoxCon1MvLvl.Text = (Convert.ToInt32(txtBoxCon1MvLvl.Text) / 2).ToString();
-			txtBoxCon2MvLvl.Text = (Convert.ToInt32(txtBoxCon2MvLvl.Text) / 2).ToString();
-			txtBoxCon3MvLvl.Text = (Convert.ToInt32(txtBoxCon3MvLvl.Text) / 2).ToString();
-			txtBoxDfltLevel.Text = (Convert.ToInt32(txtBoxDfltLevel.Text) / 2).ToString();
+			int lvl;
+			if (int.TryParse(txtBoxCon1MvLvl.Text, out lvl)) txtBoxCon1MvLvl.Text = (lvl / 2).ToString();
+			if (int.TryParse(txtBoxCon2MvLvl.Text, out lvl)) txtBoxCon2MvLvl.Text = (lvl / 2).ToString();
+			if (int.TryParse(txtBoxCon3MvLvl.Text, out lvl)) txtBoxCon3MvLvl.Text = (lvl / 2).ToString();
+			if (int.TryParse(txtBoxDfltLevel.Text, out lvl)) txtBoxDfltLevel.Text = (lvl / 2).ToString();
 			qSQT.vtgAmp = String.Format("Diff");
 			txtLvlConn1.Text = txtBoxCon1MvLvl.Text;
 			txtLvlConn2.Text = txtBoxCon2MvLvl.Text;
