@@ -565,7 +565,7 @@ namespace sqtMain
 				int serNum, portNum;
 				if (int.TryParse(this.txtID.Text, out serNum) && int.TryParse(this.txtPort.Text, out portNum))
 				{
-					// PHY port registers 8 to 13, one a column group of the row.
+					// PHY port registers 8 to 13; each fills a group of the row's columns.
 					rxenable = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 8);
 					rxstate = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, (int)QPSQTNAMESPACE.PHY_PORT_REG.P_SIZE);
 					txstate = (uint)this.qSQT.qpSQT.SQT_RdPHYPortRegister(serNum, portNum, 10);
