@@ -213,7 +213,7 @@ namespace LantaVel
                 ScopeName = ScopeIdn.Split(',')[0].ToString() + "," + ScopeIdn.Split(',')[1].ToString();       //strip commas and strip version #s
 
                 //clean up the SIB descriptor LeCroy gives back
-                if (!(this.qSQT.repTx.isValidWorkSheetNoMsg(this.ScopeModel)))
+                if (!(this.qSQT.repTx.isValidWorkSheetNoMsg(this.ScopeName)))
                 {
                     pos = ScopeName.IndexOf("TECHNOLOGIES");
                     if (pos != -1)
@@ -661,6 +661,7 @@ namespace LantaVel
             cmdResult = this.qSQT.viChannel.Exec(cmdStr);
             if (cmdResult != null)
             {
+                m_scopeCmdErr = false;
                 Debug.WriteLine(String.Format("Response: {0}", cmdResult));
                 // Both setup names must appear after position 0 of the directory listing. A name
                 // at the very start would not count.
@@ -939,9 +940,9 @@ namespace LantaVel
         private object SetOffset()
         {
             string cmvalue = this.qSQT.viChannel.Exec(this.qSQT.repTx.peekString(ScopeModel, "getVcm"));
-            // Only one trailing newline is removed. A reply of two characters or fewer is kept as
-            // it is. A null reply throws an exception.
-            if (cmvalue.Length > 2 && cmvalue[cmvalue.Length - 1].Equals('\n')) // check for returned arguments
+            // Only one trailing newline is removed. A reply of two characters or fewer, or none,
+            // is kept as it is.
+            if (cmvalue != null && cmvalue.Length > 2 && cmvalue[cmvalue.Length - 1].Equals('\n')) // check for returned arguments
             {
                 // resize the return string to remove trailing cr
                 cmvalue = cmvalue.Substring(0, cmvalue.Length - 1);
@@ -1034,11 +1035,11 @@ namespace LantaVel
                     }
                     else
                     {
-                        // The byte count from each channel read is compared against SETUP_TIMEOUT
-                        // as a limit. Channel 2 is read only if channel 1 passes.
-                        if (CollectDSAcq(1) <= SETUP_TIMEOUT)
+                        // Each channel's read must write more than 30000 bytes (SETUP_TIMEOUT
+                        // serves as that count). Channel 2 is read only if channel 1 passes.
+                        if (CollectDSAcq(1) > SETUP_TIMEOUT)
                         {
-                            if (CollectDSAcq(2) <= SETUP_TIMEOUT)
+                            if (CollectDSAcq(2) > SETUP_TIMEOUT)
                             {
                                 retVal = this.DS_PASS_ACQ;
                                 Debug.WriteLine("Acquisition Complete");

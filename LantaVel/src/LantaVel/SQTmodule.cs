@@ -253,7 +253,7 @@ namespace LantaVel
                 // The name is the first two comma-separated fields, maker and model. A reply with
                 // no comma makes [1] throw.
                 this.ScopeName = instName.Split(new char[] { ',' })[0] + "," + instName.Split(new char[] { ',' })[1];
-                if (!this.qSQT.repTx.isValidWorkSheetNoMsg(this.ScopeModel))
+                if (!this.qSQT.repTx.isValidWorkSheetNoMsg(this.ScopeName))
                 {
                     num = this.ScopeName.IndexOf("TECHNOLOGIES");
                     if (num != -1)
@@ -692,11 +692,13 @@ namespace LantaVel
             string AvailableProgList = this.qSQT.viChannel.Exec(cmdString);
             if (AvailableProgList != null)
             {
+                this.m_scopeCmdErr = false;
                 Debug.WriteLine($"Response: {AvailableProgList}");
                 return AvailableProgList.ToUpper().IndexOf("1394BDIFFERENTIAL") > 0 && AvailableProgList.ToUpper().IndexOf("1394BSINGLE") > 0;
             }
             // A null reply sets m_scopeCmdErr and returns true. StoreScopeSetup then sees the flag
-            // and reports failure instead of treating the setups as present.
+            // and reports failure instead of treating the setups as present. A later reply clears
+            // the flag.
             this.m_scopeCmdErr = true;
             return this.m_scopeCmdErr;
         }
@@ -896,7 +898,7 @@ namespace LantaVel
         private object SetOffset()
         {
             string vcmResult = this.qSQT.viChannel.Exec(this.qSQT.repTx.peekString(this.ScopeModel, "getVcm"));
-            if ((vcmResult.Length > 2) && vcmResult[vcmResult.Length - 1].Equals('\n'))
+            if ((vcmResult != null) && (vcmResult.Length > 2) && vcmResult[vcmResult.Length - 1].Equals('\n'))
             {
                 vcmResult = vcmResult.Substring(0, vcmResult.Length - 1);
             }
