@@ -48,6 +48,11 @@ namespace SqtTests
                     Click(form, "btnRcvFileNext");      // no UUT name: a warning, and the screen stays
                     Assert.NotEqual("Receive Test Setup - 2", FormHelper.Field<GroupBox>(form, "grpRcvTest").Text);
                     Assert.True(FormHelper.Boxes.Count > boxes);
+                    // Port 0 unchecked on the first screen: the options screen's port boxes can be chosen, and port 0 is again.
+                    FormHelper.Field<CheckBox>(form, "chkTstP0").Checked = false;
+                    Assert.True(FormHelper.Field<CheckBox>(form, "rcvChkPort0").Enabled && FormHelper.Field<CheckBox>(form, "rcvChkPort1").Enabled);
+                    FormHelper.Field<CheckBox>(form, "rcvChkPort0").Checked = true;
+                    Assert.True(FormHelper.Field<CheckBox>(form, "chkTstP0").Checked);
                     string report = RunReceive(form, "UUT7");
 
                     Assert.Equal("PASS", FormHelper.Field<Label>(form, "lblBERTresult").Text);

@@ -169,6 +169,12 @@ namespace sqtMain
                 rcvChkPort1.Enabled = false;
                 rcvChkPort2.Enabled = false;
             }
+            else
+            {
+                rcvChkPort0.Enabled = true;
+                rcvChkPort1.Enabled = true;
+                rcvChkPort2.Enabled = m_ThreePortDevice;
+            }
         }
 
         private void btnStop_Click(object sender, EventArgs e)

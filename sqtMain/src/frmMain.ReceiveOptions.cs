@@ -97,8 +97,8 @@ namespace sqtMain
 
         private void rcvChkAllPorts_Click(object sender, EventArgs e)
         {
-            // Unchecking "all ports" leaves the port range and the disabled port boxes as they
-            // were.
+            // Unchecking "all ports" enables the port boxes; the start of the test then sets the
+            // port range from them.
             if (rcvChkAllPorts.Checked)
             {
                 m_startPort = 0;
@@ -110,6 +110,12 @@ namespace sqtMain
                 rcvChkPort0.Enabled = false;
                 rcvChkPort1.Enabled = false;
                 rcvChkPort2.Enabled = false;
+            }
+            else
+            {
+                rcvChkPort0.Enabled = true;
+                rcvChkPort1.Enabled = true;
+                rcvChkPort2.Enabled = m_ThreePortDevice;
             }
         }
         private void btnStop_Click(object sender, EventArgs e)
