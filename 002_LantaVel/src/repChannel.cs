@@ -11,7 +11,7 @@ namespace LantaVel
 {
     /// <summary>
     /// Report channel over Excel automation. xlApp and xlWbk are static, so every instance shares
-    /// one Excel application and one workbook. Each constructor replaces the shared xlApp.
+    /// one Excel application and one workbook. A constructor starts Excel only when none is open.
     /// </summary>
     public class REPchannel
     {
@@ -39,7 +39,8 @@ namespace LantaVel
             {
                 // If Excel cannot be started, a message is shown and xlApp is left unchanged,
                 // which is null on first use.
-                xlApp = new Microsoft.Office.Interop.Excel.Application();
+                if (xlApp == null)
+                    xlApp = new Microsoft.Office.Interop.Excel.Application();
             }
             catch (Exception e)
             {
