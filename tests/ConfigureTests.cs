@@ -109,6 +109,21 @@ namespace SqtTests
                     int rdac = c1.configData.RdacCalGet(0, (int)LantaVel.OUT_LVL.TST_LVL);
                     Assert.True(rdac > 230 && rdac <= 240, "found RDAC " + rdac);     // the stand-in UUT errs above 240
                     Assert.Equal(c1.configData.RdacVal(0, rdac), level.MarginLevel);
+
+                    // Auto Set Level Start on the receive options runs on the form's own thread; Stop at its first status.
+                    int ui = Environment.CurrentManagedThreadId;
+                    System.Collections.Generic.List<int> threads = new System.Collections.Generic.List<int>();
+                    FormHelper.Field<Label>(form, "lblBERTresult").TextChanged += (s, e) =>
+                    {
+                        if (threads.Count == 0) FormHelper.Call(form, "btnAutoStop_Click", form, EventArgs.Empty);
+                        threads.Add(Environment.CurrentManagedThreadId);
+                    };
+                    IntPtr handle = form.Handle;
+                    FormHelper.Call(form, "btnAutoSet_Click", form, EventArgs.Empty);
+                    for (int i = 0; i < 600 && !FormHelper.Field<Button>(form, "btnRcvOptsNext").Enabled; i++)
+                        FormHelper.Pump(100);
+                    Assert.NotEmpty(threads);
+                    Assert.All(threads, t => Assert.Equal(ui, t));
                 }
                 finally
                 {

@@ -421,6 +421,10 @@ namespace sqtMain {
     /// </summary>
     private const int POLL_DELAY = 200;
     /// <summary>
+    /// Scope readings TakeMeasurement takes before an out-of-range reading counts as a failure.
+    /// </summary>
+    private const int MAX_MEAS_TRIES = 10;
+    /// <summary>
     /// Size of a 16-bit counter range, 0 to 65535. A counter that wraps is brought back into step
     /// by adding this; for example, last 65530 and now 10 is a change of 10 - 65530 + 65536 = 16.
     /// </summary>

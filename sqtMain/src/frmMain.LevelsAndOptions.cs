@@ -455,6 +455,7 @@ namespace sqtMain
 			double dBuff;
 			int vScale = 300;
 			bool retry = false;
+			int tries = 0;
 
 			do
 			{
@@ -477,8 +478,9 @@ namespace sqtMain
 					qSQT.viChannel.mbSession.Write(":CHANnel1:SCALe " + vScale + "E-3");
 					Thread.Sleep(POLL_DELAY);
 					dBuff = ReadScopeMeasurement();
-					// Both reads repeat while the result is outside 0 to 1000 mV. Any exception
-					// ends the loop with -1, which callers check as the failure value.
+					// Both reads repeat while the result is outside 0 to 1000 mV, at most
+					// MAX_MEAS_TRIES times. A reading still outside it, or any exception, gives
+					// -1, which callers check as the failure value.
 					if (dBuff < 0 || dBuff > 1000)
 						retry = true;
 					else
@@ -488,9 +490,9 @@ namespace sqtMain
 				{
 					return -1;
 				}
-			} while (retry);
+			} while (retry && ++tries < MAX_MEAS_TRIES);
 
-			return dBuff;
+			return retry ? -1 : dBuff;
 		}
 
 		private bool VerifyCal(int connNum)
@@ -698,9 +700,9 @@ namespace sqtMain
                 onlyLevelsActive = true;
 
                 RunLevel levelRunner = new RunLevel(findLevel.FindLevels);
-                // FindLevels runs on a thread-pool thread, and FindComplete is called on that same
-                // thread when it ends, not on the UI thread.
-                levelRunner.BeginInvoke(new AsyncCallback(FindComplete), null);
+                // FindLevels is posted to the UI thread, where it touches the controls and keeps
+                // them responsive through Application.DoEvents; FindComplete follows it there.
+                BeginInvoke(new MethodInvoker(delegate { levelRunner(); FindComplete(null); }));
 			}
 		}
 
@@ -715,7 +717,7 @@ namespace sqtMain
 
 		public delegate void RunLevel();
 
-		// Called by the RunLevel() thread when ut is complete
+		// Called when the RunLevel() search is complete
 		public void FindComplete(IAsyncResult itfAR)
 		{
             BeginInvoke(new MethodInvoker(delegate { FindLevelEnable(true); }));

@@ -470,7 +470,7 @@ namespace LantaVel
 		/// </summary>
 		public void FindLevels()
 		{
-			// CheckForIllegalCrossThreadCalls = true by default; need to set to false to prevent an exception
+			// CheckForIllegalCrossThreadCalls = true by default; it is off while the search runs
 			CheckForIllegalCrossThreadCalls = false;
 
 			
@@ -1774,10 +1774,10 @@ namespace LantaVel
 			txtBoxDataA.Text = "---"; 
 			txtBoxDataB.Text = "---";
 
-			// The search runs on a delegate's BeginInvoke so the UI stays responsive. No EndInvoke
-			// is called, so the caller polls IsDone.
+			// The search is posted to the dialog's own thread, where it touches its controls, and
+			// keeps the UI responsive through Application.DoEvents. The caller polls IsDone.
 			RunLevel findLvl = new RunLevel(FindLevels);
-			findLvl.BeginInvoke(null, null);
+			BeginInvoke(findLvl);
 		}
 		public delegate void RunLevel();
 
