@@ -1616,8 +1616,8 @@ namespace VPSILib
                 [In]				UInt32 uNumberOfBytes,
                 [In, Out, MarshalAs(UnmanagedType.LPArray)]
                 Byte[] Buffer,
-                [Out]				Byte pAcknowledgeCode,
-                [Out]				Byte pResponseCode
+                [Out]				out Byte pAcknowledgeCode,
+                [Out]				out Byte pResponseCode
             );
 
             [DllImport("UB1394.dll")]
@@ -1627,8 +1627,8 @@ namespace VPSILib
                 [In]				UInt32 uNumberOfBytes,
                 [In, Out, MarshalAs(UnmanagedType.LPArray)]
                 Byte[] Buffer,
-                [Out]				Byte pAcknowledgeCode,
-                [Out]				Byte pResponseCode
+                [Out]				out Byte pAcknowledgeCode,
+                [Out]				out Byte pResponseCode
             );
 
             [DllImport("UB1394.dll")]
@@ -1639,8 +1639,8 @@ namespace VPSILib
                 [In]				UInt32 uNumberOfBytes,
                 [In, Out, MarshalAs(UnmanagedType.LPArray)]
                 Byte[] Buffer,
-                [Out]				Byte pAcknowledgeCode,
-                [Out]				Byte pResponseCode
+                [Out]				out Byte pAcknowledgeCode,
+                [Out]				out Byte pResponseCode
             );
 
             [DllImport("UB1394.dll")]
@@ -1651,8 +1651,8 @@ namespace VPSILib
                 [In]				UInt32 uNumberOfBytes,
                 [In, Out, MarshalAs(UnmanagedType.LPArray)]
                 Byte[] Buffer,
-                [Out]				Byte pAcknowledgeCode,
-                [Out]				Byte pResponseCode
+                [Out]				out Byte pAcknowledgeCode,
+                [Out]				out Byte pResponseCode
             );
 
 
@@ -2032,7 +2032,7 @@ namespace VPSILib
                 _ResponseCode = 0;
 
                 STATUS_1394 = C1394ReadNode(_1394AdapterHandle, Destination, Offset,
-                uNumberOfBytes, Buffer, _AcknowledgeCode, _ResponseCode);
+                uNumberOfBytes, Buffer, out _AcknowledgeCode, out _ResponseCode);
                 return (0 == STATUS_1394);
             }
 
@@ -2060,8 +2060,8 @@ namespace VPSILib
                                                         CSR_CONFIG_ROM + 0xC,
                                                         (UInt32)Buffer.Length,
                                                         Buffer,
-                                                        _AcknowledgeCode,
-                                                        _ResponseCode
+                                                        out _AcknowledgeCode,
+                                                        out _ResponseCode
                                                         );
                         if (0 == STATUS_1394)
                         {
@@ -2096,7 +2096,7 @@ namespace VPSILib
                     _ResponseCode = 0;
 
                     STATUS_1394 = C1394ReadDevice(_responderHandle, Offset, uNumberOfBytes,
-                    Buffer, _AcknowledgeCode, _ResponseCode);
+                    Buffer, out _AcknowledgeCode, out _ResponseCode);
                 }
                 return (0 == STATUS_1394);
             }
@@ -2110,7 +2110,7 @@ namespace VPSILib
                     _ResponseCode = 0;
 
                     STATUS_1394 = C1394WriteDevice(_responderHandle, Offset, uNumberOfBytes,
-                    Buffer, _AcknowledgeCode, _ResponseCode);
+                    Buffer, out _AcknowledgeCode, out _ResponseCode);
                 }
                 return (0 == STATUS_1394);
             }
@@ -2123,7 +2123,7 @@ namespace VPSILib
                     _ResponseCode = 0;
 
                     STATUS_1394 = C1394WriteNode(_1394AdapterHandle, Destination, Offset,
-                    uNumberOfBytes, Buffer, _AcknowledgeCode, _ResponseCode);
+                    uNumberOfBytes, Buffer, out _AcknowledgeCode, out _ResponseCode);
                 }
                 return (0 == STATUS_1394);
             }

@@ -264,16 +264,16 @@ namespace VPSILib
                                                        [In] ulong Offset,
                                                        [In] uint uNumberOfBytes,
                                                        [In, Out, MarshalAs(UnmanagedType.LPArray)] byte[] Buffer,
-                                                       [Out] byte pAcknowledgeCode,
-                                                       [Out] byte pResponseCode);
+                                                       [Out] out byte pAcknowledgeCode,
+                                                       [Out] out byte pResponseCode);
 
             [DllImport("UB1394.dll", EntryPoint = "C1394WriteDevice")]
             private static extern uint C1394WriteDevice([In] uint C1394DeviceHandle,
                                                         [In] ulong Offset,
                                                         [In] uint uNumberOfBytes,
                                                         [In, Out, MarshalAs(UnmanagedType.LPArray)] byte[] Buffer,
-                                                        [Out] byte pAcknowledgeCode,
-                                                        [Out] byte pResponseCode);
+                                                        [Out] out byte pAcknowledgeCode,
+                                                        [Out] out byte pResponseCode);
 
             [DllImport("UB1394.dll", EntryPoint = "C1394ReadNode")]
             private static extern uint C1394ReadNode([In] uint C1394AdapterHandle,
@@ -281,8 +281,8 @@ namespace VPSILib
                                                      [In] ulong Offset,
                                                      [In] uint uNumberOfBytes,
                                                      [In, Out, MarshalAs(UnmanagedType.LPArray)] byte[] Buffer,
-                                                     [Out] byte pAcknowledgeCode,
-                                                     [Out] byte pResponseCode);
+                                                     [Out] out byte pAcknowledgeCode,
+                                                     [Out] out byte pResponseCode);
 
             [DllImport("UB1394.dll", EntryPoint = "C1394WriteNode")]
             private static extern uint C1394WriteNode([In] uint C1394AdapterHandle,
@@ -290,8 +290,8 @@ namespace VPSILib
                                                       [In] ulong Offset,
                                                       [In] uint uNumberOfBytes,
                                                       [In, Out, MarshalAs(UnmanagedType.LPArray)] byte[] Buffer,
-                                                      [Out] byte pAcknowledgeCode,
-                                                      [Out] byte pResponseCode);
+                                                      [Out] out byte pAcknowledgeCode,
+                                                      [Out] out byte pResponseCode);
 
             [DllImport("UB1394.dll", EntryPoint = "C1394TransmitRaw")]
             private static extern uint C1394TransmitRaw([In] uint C1394AdapterHandle,
@@ -613,7 +613,7 @@ namespace VPSILib
             {
                 _AcknowledgeCode = 0;
                 _ResponseCode = 0;
-                STATUS_1394 = C1394ReadNode(_1394AdapterHandle, Destination, Offset, uNumberOfBytes, Buffer, _AcknowledgeCode, _ResponseCode);
+                STATUS_1394 = C1394ReadNode(_1394AdapterHandle, Destination, Offset, uNumberOfBytes, Buffer, out _AcknowledgeCode, out _ResponseCode);
                 return (STATUS_1394 == 0);
             }
 
@@ -636,7 +636,7 @@ namespace VPSILib
                         _ResponseCode = 0;
                         // Reads 8 bytes at config ROM + 0x0C, the two GUID quadlets, which
                         // C1394OpenDevice then uses to open the node.
-                        STATUS_1394 = C1394ReadNode(_1394AdapterHandle, nodeAddr, CSR_CONFIG_ROM + 0x0C, 8, deviceGuid, _AcknowledgeCode, _ResponseCode);
+                        STATUS_1394 = C1394ReadNode(_1394AdapterHandle, nodeAddr, CSR_CONFIG_ROM + 0x0C, 8, deviceGuid, out _AcknowledgeCode, out _ResponseCode);
                         if (STATUS_1394 == 0)
                         {
                             int deviceHandle = 0;
@@ -665,7 +665,7 @@ namespace VPSILib
                 {
                     _AcknowledgeCode = 0;
                     _ResponseCode = 0;
-                    STATUS_1394 = C1394ReadDevice(_responderHandle, Offset, uNumberOfBytes, Buffer, _AcknowledgeCode, _ResponseCode);
+                    STATUS_1394 = C1394ReadDevice(_responderHandle, Offset, uNumberOfBytes, Buffer, out _AcknowledgeCode, out _ResponseCode);
                 }
                 return (STATUS_1394 == 0);
             }
@@ -677,7 +677,7 @@ namespace VPSILib
                 {
                     _AcknowledgeCode = 0;
                     _ResponseCode = 0;
-                    STATUS_1394 = C1394WriteDevice(_responderHandle, Offset, uNumberOfBytes, Buffer, _AcknowledgeCode, _ResponseCode);
+                    STATUS_1394 = C1394WriteDevice(_responderHandle, Offset, uNumberOfBytes, Buffer, out _AcknowledgeCode, out _ResponseCode);
                 }
                 return (STATUS_1394 == 0);
             }
@@ -689,7 +689,7 @@ namespace VPSILib
                 {
                     _AcknowledgeCode = 0;
                     _ResponseCode = 0;
-                    STATUS_1394 = C1394WriteNode(_1394AdapterHandle, Destination, Offset, uNumberOfBytes, Buffer, _AcknowledgeCode, _ResponseCode);
+                    STATUS_1394 = C1394WriteNode(_1394AdapterHandle, Destination, Offset, uNumberOfBytes, Buffer, out _AcknowledgeCode, out _ResponseCode);
                 }
                 return (STATUS_1394 == 0);
             }
